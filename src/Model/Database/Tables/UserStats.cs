@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using App.Model.Database.Entities;
+
+namespace App.Model.Database.Tables{
+    [Table("user_stats")]
+    public class UserStats : AbstractTable{
+        
+        public UserStats() : base(){
+        }
+
+        public List<UserStat> FindListPanel(){
+            var query = "select * from " + TableName + " where log_type = :log_type order by param1 asc";
+            return FindList<UserStat>(query,new Dictionary<string,object>{{"log_type", 1}});
+        }
+
+        public UserStat FindPanelByStageId(int stageId){
+            var query = "select * from " + TableName + " where log_type = :log_type and param1 = :param1";
+            return First<UserStat>(query, new Dictionary<string,object>{{"log_type", 1}, {"param1", stageId}});
+        }
+     }
+}

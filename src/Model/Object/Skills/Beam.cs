@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+using UniLinq;
+using App.Extensions;
+using App.Model.Data;
+using App.UI;
+using App.UI.Battle;
+using App.Observal;
+
+namespace App.Model.Object.Skills{
+	/// <summary>
+  /// ビーム
+	/// </summary>
+  public class Beam : AbstractSkill{
+    [SerializeField] BeamPivot[] beamPivots;
+    GameObject bomb;
+    
+    protected override void AfterAwake(){
+      gameObject.GetComponentsInChildren<BeamFragment>()
+        .ToList<BeamFragment>().ForEach( (BeamFragment fragment) => {
+          fragment.AddDamageListener((Player p) => {
+            var playerStaminaController = p.gameObject.GetComponent<PlayerStaminaController>();
+            playerStaminaController.Damage(DamageValue, (gameObject) => {});
+        });
+      });
+      bomb = Resources.Load<GameObject>(@"Prefabs/Skills/Bomb");
+
+    }
+
+    public override void Execute(Vector3 targetPosition){
+      gameObject.transform.position = Vector3.zero;
+      gameObject.transform.SetParent(owner.transform,false);
+
+      var map = GameObject.FindGameObjectWithTag("TiledMap")
+                  .GetComponent<TiledMapCreator>();
+
+      var bombTiles = map.BombTiles.ToArray()
+                         .Shuffle().ToList().Take(5);
+
+      foreach(TiledMap.TiledData data in bombTiles ){
+        var _bomb = UnityEngine.Object.Instantiate<GameObject>(bomb);      
+        _bomb.transform.localPosition = new Vector3(data.X, - data.Y);
+        _bomb.transform.SetParent(map.gameObject.transform, false);
+        var behaviour = _bomb.GetComponent<Mine>();
+        behaviour.Execute(data);
+      }
+
+      beamPivots.ToList().ForEach((BeamPivot beamPivot) => beamPivot.Execute(() => {
+        Destroy(gameObject);
+      }));
+    }
+	} //Beam
+ } //App

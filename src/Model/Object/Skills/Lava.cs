@@ -1,0 +1,71 @@
+/*
+ * Lava hurts a player with a stamina controller in two ways. On entry it deals a single hit of
+ * MaxHP times DamageRatio. After that it deals DamageValue each time more than 0.2 seconds of
+ * contact add up. Leaving drops the target, and the last animation frame calls Clear.
+ */
+using App.Interface;
+using App.Model.Object;
+using App.Model.Data;
+using UnityEngine;
+
+namespace App.Model.Object.Skills
+{
+    public class Lava : AbstractSkill, IAnimator
+    {
+        private PlayerStaminaController targetPlayerStamina;
+        private float inTime;
+
+        protected override void AfterAwake ()
+        {
+        }
+        public override void Execute (Vector3 targetPosition)
+        {
+            inTime = 0.0f;
+            SEManager.Instance.Play(Sound.SE.Fire);
+        }
+
+        #region TriggerDamage
+
+        void OnTriggerEnter2D(Collider2D collision)
+        {
+            inTime = 0.0f;
+            // Any collider that enters overwrites the target, and one without a stamina controller
+            // sets it to null, which stops the periodic damage.
+            targetPlayerStamina = collision.gameObject.GetComponent<PlayerStaminaController>();
+            if(targetPlayerStamina != null)
+            {
+                // With MaxHP 200 and DamageRatio 0.1 the entry hit is 20.
+                var x = UserDataManager.GetInstance().MaxHP * base.DamageRatio;
+                targetPlayerStamina.Damage(x, hp => {
+                });
+            }
+        }
+
+        void OnTriggerStay2D(Collider2D collision)
+        {
+            if(targetPlayerStamina == null)
+            {
+                return;
+            }
+            inTime += Time.deltaTime;
+
+            if(inTime > 0.2f)
+            {
+                targetPlayerStamina.Damage(base.DamageValue, hp => {
+                });
+                inTime = 0.0f;
+            }
+        }
+
+        void OnTriggerExit2D(Collider2D collision)
+        {
+            targetPlayerStamina = null;
+        }
+        #endregion
+
+        public void OnAnimationLastFrame ()
+        {
+            Clear();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace App.UI
+{
+    public class ReceiverBackKeyPress : MonoBehaviour
+    {
+        public virtual void Press()
+        {
+			AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity");
+			obj.Call("finish");
+        }
+    }
+}
