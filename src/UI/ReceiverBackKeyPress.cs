@@ -4,6 +4,11 @@ namespace App.UI
 {
     public class ReceiverBackKeyPress : MonoBehaviour
     {
+        void Update()
+        {
+            if (Input.GetKeyDown(KeyCode.Escape)) Press();
+        }
+
         public virtual void Press()
         {
 			AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");

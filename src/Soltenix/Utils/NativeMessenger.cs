@@ -82,4 +82,20 @@ namespace Soltenix.Utils
             this.Dismiss(string.Empty);
         }
     }
+
+    public class AndroidNativeMessageAdapter : NativeMessageAdapter
+    {
+        private static readonly string PLUGIN_CLASS = "soltenix.utils.NativeMessenger";
+
+        public override void ShowToast(string message)
+        {
+            new AndroidJavaClass(PLUGIN_CLASS).CallStatic("showToast", message, this.gameObject.name, METHOD_NAME);
+        }
+
+        public override void ShowAlert(string message, Action callback)
+        {
+            this.callback = callback;
+            new AndroidJavaClass(PLUGIN_CLASS).CallStatic("showAlert", message, this.gameObject.name, METHOD_NAME);
+        }
+    }
 }

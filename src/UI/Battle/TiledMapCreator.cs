@@ -492,7 +492,7 @@ namespace App.UI.Battle
 		//Notification.cs
 		public void OnReceiveNotification(Notification notification)
 		{
-			if(notification.Key == Notification.Keys.MobDeath)
+			if(notification.Key == Notification.Keys.EnemyDeth)
 			{
 				//敵が消滅したという知らせ
 				//敵のオブジェクトをリストから取り除く

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using App.Extensions;
-using App.System;
 using System.Runtime.InteropServices;
 using App.Model.Data;
 

@@ -6,11 +6,8 @@
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
-using App.Utility;
-using App.Constant;
 using App.Observal;
 using UnityEngine.UI;
-using DarkTonic.MasterAudio;
 
 namespace App.UI.Quest {
     public class MenuEquipment : MonoBehaviour {

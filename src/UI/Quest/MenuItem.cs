@@ -5,11 +5,8 @@
  */
 using UnityEngine;
 using UnityEngine.EventSystems;
-using App.Utility;
-using App.Constant;
 using App.Observal;
 
-using DarkTonic.MasterAudio;
 
 namespace App.UI.Quest {
     public class MenuItem : MonoBehaviour {

@@ -648,7 +648,7 @@ namespace App.UI.Quest
 
             switch (Model.Data.UserDataManager.GetInstance().CanGetEquipment(equip) )
             {
-                case UserDataManager.EquipmentReason.Success:
+                case UserDataManager.EquipmentReason.Ok:
                     Model.Data.UserDataManager.GetInstance().AddTemporaryEquipment(equip);
                     GeneralDialog.SetHeadlineAndIcon(equip.Name + "をGETしました！！", equip.Icon(), Dialog.ButtonType.OkOnly);
                     GeneralDialog.Show((bool result) =>

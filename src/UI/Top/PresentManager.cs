@@ -9,6 +9,7 @@
 using UnityEngine;
 using App.Model;
 using App.Model.Database;
+using Tables = App.Model.Database.Tables;
 using App.Model.Database.Entities;
 using App.Model.Data;
 
@@ -153,7 +154,7 @@ public class PresentManager : MonoBehaviour
 			}
 		};
 
-		if(UnityAdsManager.Instance.ShowAd(callback) == true) {
+		if(UnityAdsManager.Instance.ShowAd(callback) == false) {
 			Dialog dialog = Dialog.Instance;
 			dialog.SetMessageText("広告の準備が完了していないようです...\n時間をおいて再度お試し下さい", Dialog.ButtonType.OkOnly);
 			ShowWithDialog(dialog, null);
@@ -198,13 +199,13 @@ public class PresentManager : MonoBehaviour
 	private void ShowWithDialog(Dialog dialog, System.Action<bool> callback)
 	{
 		cover.gameObject.SetActive(true);
-		// The cover is hidden after the callback whatever the result, and a null callback is
-		// allowed.
+		// The cover is hidden before the callback whatever the result, so a dialog the callback
+		// opens keeps it, and a null callback is allowed.
 		dialog.Show((bool result) => {
+			cover.gameObject.SetActive(false);
 			if(callback != null) {
 				callback(result);
 			}
-			cover.gameObject.SetActive(false);
 		});
 	}
 }

@@ -10,7 +10,7 @@ using App.UI.Battle;
 using App.Extensions;
 using UnityEngine;
 using System.Linq;
-using App.Model.Data.TiledMap;
+using static App.Model.Data.TiledMap;
 
 namespace App.Model.Object.Skills
 {

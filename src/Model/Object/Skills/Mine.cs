@@ -5,7 +5,7 @@
  */
 using App.Interface;
 using App.Model.Data;
-using App.Model.Data.TiledMap;
+using static App.Model.Data.TiledMap;
 using UnityEngine;
 
 namespace App.Model.Object.Skills

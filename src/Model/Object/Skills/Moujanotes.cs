@@ -34,9 +34,8 @@ namespace App.Model.Object.Skills
         IEnumerator DelayStop()
         {
             yield return new WaitForSeconds(1.0f);
-            // iTween calls finFadeOut by name when the fade ends, so renaming that method stops
-            // the object from being destroyed.
-            iTween.FadeTo(gameObject, iTween.Hash("a", 0, "time", 0.5f, "callback", "finFadeOut"));
+            // iTween calls finFadeOut by name when the fade ends, which destroys the object.
+            iTween.FadeTo(gameObject, iTween.Hash("a", 0, "time", 0.5f, "oncomplete", "finFadeOut"));
         }
 
         void finFadeOut()

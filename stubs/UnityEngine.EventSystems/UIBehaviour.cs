@@ -1,0 +1,14 @@
+// Stand-in for the Unity engine's UIBehaviour (UnityEngine.EventSystems): the base of the UI components.
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected UIBehaviour()
+        { }
+
+        public virtual bool IsActive()
+        {
+            return isActiveAndEnabled;
+        }
+    }
+}
