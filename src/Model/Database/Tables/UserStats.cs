@@ -4,6 +4,7 @@ using App.Model.Database.Entities;
 namespace App.Model.Database.Tables{
     [Table("user_stats")]
     public class UserStats : AbstractTable{
+        public enum Keys { FloorCardType = UserStat.Type.Panel }
         
         public UserStats() : base(){
         }

@@ -1,0 +1,7 @@
+namespace App.Model.Database.Tables
+{
+	[Table("avatars")]
+	public class Avatars : AbstractTable
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace App.Model.Database.Tables
+{
+	[Table("equipments")]
+	public class Equipments : AbstractTable
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace App.Model.Database.Tables
+{
+	[Table("items")]
+	public class Items : AbstractTable
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace App.Model.Database.Tables
+{
+	[Table("monsters")]
+	public class Monsters : AbstractTable
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace App.Model.Database.Tables
+{
+	[Table("user_equipments")]
+	public class UserEquipments : AbstractTable
+	{
+	}
+}
