@@ -168,6 +168,7 @@ public class Dialog : MonoBehaviour
     this.CurrentShowType = ShowType.Image;
     this.CurrentButtonType = type;
     this.Picture.sprite = s;
+    this.lines = null;
   }
   /// <summary>
   /// ダイアログ内のheadlineとアイコンを変更し，表示方法とボタン数を変更する
@@ -178,6 +179,7 @@ public class Dialog : MonoBehaviour
     this.CurrentButtonType = type;
     this.Headline.text = headline;
     this.Icon.sprite = s;
+    this.lines = null;
   }
   /// <summary>
   /// OKボタンを押下したら

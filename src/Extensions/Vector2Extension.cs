@@ -16,34 +16,34 @@ namespace App.Extensions {
             float rad = Mathf.Atan2(self.x, self.y) * Mathf.Rad2Deg;
             // Example: (1, 1) gives 45, which falls inside 22.5 to 67.5, so the result is (1, 1);
             // diagonal results are not normalised and have a length of about 1.41.
-            if (rad > 0f && 22.5f > rad || rad > -22.5f && 0f > rad) {
+            if (rad >= -22.5f && 22.5f > rad) {
                 // 上
                 result = new Vector2(0f, 1f);
-            } else if (rad > 22.5f && 67.5f > rad) {
+            } else if (rad >= 22.5f && 67.5f > rad) {
                 // 右上
                 result = new Vector2(1f, 1f);
-            } else if (rad > 67.5f && 112.5 > rad) {
+            } else if (rad >= 67.5f && 112.5 > rad) {
                 // 右
                 result = new Vector2(1f, 0f);
-            } else if (rad > 112.5f && 157.5f > rad) {
+            } else if (rad >= 112.5f && 157.5f > rad) {
                 // 右下
                 result = new Vector2(1f, -1f);
-            } else if (rad > 157.5f && 180f > rad || rad > -180f && -157.5f > rad) {
+            } else if (rad >= 157.5f || -157.5f > rad) {
                 // 下
                 result = new Vector2(0f, -1f);
-            } else if (rad > -157.5f && -112.5f > rad) {
+            } else if (rad >= -157.5f && -112.5f > rad) {
                 // 左下
                 result = new Vector2(-1f, -1f);
-            } else if (rad > -112.5f && -67.5f > rad) {
+            } else if (rad >= -112.5f && -67.5f > rad) {
                 // 左
                 result = new Vector2(-1f, 0f);
-            } else if (rad > -67.5f && -22.5f > rad) {
+            } else if (rad >= -67.5f && -22.5f > rad) {
                 // 左上
                 result = new Vector2(-1f, 1f);
             }
 
-            // An angle exactly on a sector edge, such as 0 for (0, 2), matches no branch and
-            // returns the input vector unchanged.
+            // An angle exactly on a sector edge belongs to the sector clockwise of it, so (0, 2)
+            // gives (0, 1).
             return result;
         }
     }

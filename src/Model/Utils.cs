@@ -36,9 +36,9 @@ namespace App.Model
         public static bool RandomGain (int ratio, int max)
         {
             var rnd = UnityEngine.Random.Range(0, max);
-            // Range picks 0 to max - 1 and the test is inclusive: ratio 30 with max 100 wins on 31
-            // of 100 rolls, and ratio 0 still wins once in 100.
-            return ratio >= rnd;
+            // Range picks 0 to max - 1: ratio 30 with max 100 wins on 30 of 100 rolls, and ratio 0
+            // never wins.
+            return ratio > rnd;
         }
 
         public static string VersionString ()
