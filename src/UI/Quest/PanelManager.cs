@@ -644,7 +644,7 @@ private void MoveNextFloor()
 	pd.CurrentFloor = currentFloor + 1;
 
 	SceneConector.Instance.LoadScene(SceneConector.Scenes.Dungeon);
-	Destroy(this);
+	Destroy(gameObject);
 }
 
 private void MoveBattleFoor(bool isBoss)
