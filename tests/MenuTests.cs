@@ -220,7 +220,7 @@ namespace App.Tests
         }
 
         [Fact]
-        public void StatusPanelShowsPlayerWithoutEquipment()
+        public void StatusPanelShowsPlayerWithoutEquipmentAndClosesOnlyUnlocked()
         {
             Data.AddExtraPoint(4);
             Data.AssignATKExtra(1);
@@ -235,6 +235,11 @@ namespace App.Tests
             Assert.Equal(("そうびしていません", "-", "+1", "1"), (weapon.EquipmentName.text, weapon.EquipmentValue.text, weapon.AtachePoint.text, weapon.Total.text));
             Assert.Equal(("そうびしていません", "-", "-", "0"), (protector.EquipmentName.text, protector.EquipmentValue.text, protector.AtachePoint.text, protector.Total.text));
 
+            st.Locked = true;
+            st.OnTapClode();
+            Engine.RunFor(0.5f);
+            Assert.True(st.gameObject.activeSelf);
+            st.Locked = false;
             st.OnTapClode();
             Engine.RunFor(0.5f);
             Assert.False(st.gameObject.activeSelf || s.Cover.gameObject.activeSelf);
