@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static App.Tests.UiHost;
+using static App.Tests.DungeonScene;
 
 namespace App.Tests
 {

@@ -15,6 +15,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static App.Tests.UiHost;
+using static App.Tests.DungeonScene;
 using Keys = App.Observal.Notification.Keys;
 using Dir = App.Extensions.ContactPoint2DExtension.Direction2D;
 
@@ -22,15 +23,6 @@ namespace App.Tests
 {
     internal static class UiHost
     {
-        // Sets a serialized field as the scene does.
-        public static void Set(object target, string field, object value)
-        {
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-            var t = target.GetType();
-            while (t.GetField(field, all) == null) t = t.BaseType;
-            t.GetField(field, all).SetValue(target, value);
-        }
-
         public static T Child<T>(Component parent, string name) where T : Component
         {
             var go = new GameObject(name);
@@ -46,29 +38,6 @@ namespace App.Tests
             ExecuteEvents.Execute<IPointerClickHandler>(target.gameObject, e, (h, d) => h.OnPointerClick((PointerEventData)d));
         }
 
-        // The scene's dialog, its buttons wired to TapOK and TapCancel.
-        public static Dialog NewDialog()
-        {
-            var go = new GameObject("Dialog");
-            go.SetActive(false);
-            var d = go.AddComponent<Dialog>();
-            d.Message = Child<Text>(d, "Message");
-            d.Picture = Child<Image>(d, "Picture");
-            d.Headline = Child<Text>(d, "Headline");
-            d.Icon = Child<Image>(d, "Icon");
-            d.Ok = Child<Button>(d, "Ok");
-            d.Cancel = Child<Button>(d, "Cancel");
-            d.OkOnly = Child<Button>(d, "OkOnly");
-            var okText = Child<Text>(d.OkOnly, "Text");
-            okText.text = "OK";
-            Set(d, "OkText", okText);
-            d.Ok.onClick.AddListener(d.TapOK);
-            d.OkOnly.onClick.AddListener(d.TapOK);
-            d.Cancel.onClick.AddListener(d.TapCancel);
-            go.SetActive(true);
-            return d;
-        }
-
         public static string OkText(Dialog d) => d.OkOnly.GetComponentInChildren<Text>(true).text;
     }
 
@@ -77,7 +46,7 @@ namespace App.Tests
         [Fact]
         public void DialogReportsOkAndCancelAfterSlideOut()
         {
-            var d = NewDialog();
+            var d = BuildDialog("Dialog");
             var results = new List<bool>();
             d.SetMessageText("hello", Dialog.ButtonType.OkCancel);
             d.Show(results.Add);
@@ -99,7 +68,7 @@ namespace App.Tests
         [Fact]
         public void MultiLineMessagePagesWithNextThenOk()
         {
-            var d = NewDialog();
+            var d = BuildDialog("Dialog");
             bool? result = null;
             d.SetMessageText(new[] { "one", "two" }, Dialog.ButtonType.OkOnly);
             d.Show(r => result = r);

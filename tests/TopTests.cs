@@ -13,6 +13,7 @@ using UnityEngine.Advertisements;
 using UnityEngine.UI;
 using Xunit;
 using static App.Tests.UiHost;
+using static App.Tests.DungeonScene;
 
 namespace App.Tests
 {
@@ -26,7 +27,7 @@ namespace App.Tests
 
         void Present()
         {
-            dialog = NewDialog();
+            dialog = BuildDialog("Dialog");
             Cover();
             var button = Build("ButtonPresent", go => go.AddComponent<Button>()).GetComponent<Button>();
             buttonPresent = button.gameObject;
