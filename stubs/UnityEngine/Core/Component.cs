@@ -31,13 +31,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObjectValue.GetComponentInParent<T>(); }
-        public bool CompareTag(string tag) { return gameObjectValue.CompareTag(tag); }
         public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObjectValue.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectValue.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        { gameObjectValue.BroadcastMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -71,27 +67,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Messages.Find(GetType(), methodName, 0).Invoke(this, null));
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.Started(routine)); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method == methodName); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
-        public void Invoke(string methodName, float time)
-        {
-            StartCoroutine(Delayed(methodName, time));
-        }
-        IEnumerator Delayed(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Messages.Send(this, methodName, null);
-        }
-        public void CancelInvoke() { Engine.StopCoroutines(this, c => c.invoke); }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>Finds and calls message methods by name, as the engine does.</summary>

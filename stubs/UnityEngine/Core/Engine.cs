@@ -28,9 +28,6 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour owner;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        readonly IEnumerator first;
-        internal string method;
-        internal bool invoke;
         internal bool done;
         internal bool endOfFrame;
         Func<bool> ready;
@@ -38,14 +35,9 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            first = routine;
             stack.Push(routine);
-            var name = routine.GetType().Name;
-            method = name.StartsWith("<") ? name.Substring(1, name.IndexOf('>') - 1) : name;
-            invoke = method == "Delayed";
         }
 
-        internal bool Started(IEnumerator routine) { return first == routine; }
         internal bool Alive { get { return !done && owner != null && owner.gameObject.activeInHierarchy; } }
         internal bool Ready { get { return ready == null || ready(); } }
 
@@ -105,7 +97,6 @@ namespace UnityEngine
         /// <summary>Scene names in build order (a scene's index is its place here).</summary>
         public static List<string> BuildScenes = new List<string>();
         public static string LoadedScene { get; private set; }
-        public static event Action FrameEnded;
 
         /// <summary>Empties the world and gives it a fresh data folder, as a new run of the player.</summary>
         public static void Reset(string persistentDataPath = null)
@@ -120,7 +111,7 @@ namespace UnityEngine
             UnityEngine.Advertisements.Advertisement.Result = UnityEngine.Advertisements.ShowResult.Finished;
             UnityEngine.Advertisements.Advertisement.isInitialized = false;
             BuildScenes = new List<string>();
-            pendingScene = null; LoadedScene = null; FrameEnded = null;
+            pendingScene = null; LoadedScene = null;
             Time.Reset();
             Input.Reset();
             Application.Reset();
@@ -171,10 +162,6 @@ namespace UnityEngine
             coroutines.Add(c);
             c.Advance();
             return c;
-        }
-        internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
-        {
-            foreach (var c in coroutines.Where(c => c.owner == (object)owner && which(c))) c.done = true;
         }
 
         internal static void ScheduleDestroy(Object obj, float time)
@@ -244,7 +231,6 @@ namespace UnityEngine
             }
             if (pendingScene != null) LoadPendingScene();
             Input.EndFrame();
-            FrameEnded?.Invoke();
         }
         public static void Steps(int frames, float deltaTime = 1f / 60f)
         {
@@ -291,19 +277,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-        public int buildIndex;
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
         public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(Engine.BuildScenes[sceneBuildIndex]); }
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = Engine.LoadedScene, buildIndex = Engine.BuildScenes.IndexOf(Engine.LoadedScene) };
-        }
     }
 }

@@ -107,17 +107,7 @@ namespace UnityEngine
         {
             return SelfAndDescendants(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = transformValue; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
 
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -129,10 +119,6 @@ namespace UnityEngine
                 if (!c.destroyed && Messages.Send(c, methodName, value)) received = true;
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver on " + name);
-        }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var go in SelfAndDescendants(false)) go.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
         }
 
         public static GameObject Find(string name)

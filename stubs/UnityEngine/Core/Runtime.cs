@@ -13,12 +13,9 @@ namespace UnityEngine
     {
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedDeltaTime { get { return deltaTime; } }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float timeScale = 1f;
         public static int frameCount { get; private set; }
-        internal static void Reset() { deltaTime = 0; time = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { deltaTime = 0; time = 0; frameCount = 0; }
         internal static void Advance(float dt) { deltaTime = dt; time += dt; frameCount++; }
     }
 
@@ -30,7 +27,6 @@ namespace UnityEngine
         public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
         /// <summary>A float from min to max, both included.</summary>
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static float value { get { return (float)random.NextDouble(); } }
     }
 
     public static class Debug
@@ -55,7 +51,6 @@ namespace UnityEngine
         public static void OpenURL(string url) { OpenedUrls.Add(url); }
         public static void LoadLevel(string name) { Engine.LoadScene(name); }
         public static void LoadLevel(int index) { Engine.LoadScene(Engine.BuildScenes[index]); }
-        public static void Quit() { }
         internal static void Reset() { OpenedUrls.Clear(); platform = RuntimePlatform.Android; }
     }
 
@@ -95,7 +90,6 @@ namespace UnityEngine
         {
             return values.TryGetValue(key, out var v) ? v : defaultValue;
         }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); Save(); }
         public static void DeleteAll() { values.Clear(); Save(); }
     }
@@ -112,7 +106,6 @@ namespace UnityEngine
         internal static void BeginFrame() { down.Clear(); down.UnionWith(queued); queued.Clear(); }
         internal static void EndFrame() { down.Clear(); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
     }
 
     public static class Screen
@@ -132,11 +125,6 @@ namespace UnityEngine
         {
             if (names.Count == 0) names.AddRange(new[] { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" });
             return names.IndexOf(layerName);
-        }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
-        public static int GetMask(params string[] layerNames)
-        {
-            return layerNames.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (m, i) => m | (1 << i));
         }
         internal static void Define(string layerName) { if (NameToLayer(layerName) < 0) names.Add(layerName); }
     }
@@ -249,14 +237,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
