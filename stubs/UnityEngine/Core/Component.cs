@@ -25,7 +25,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
-        public Component GetComponent(string type) { return gameObjectValue.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return gameObjectValue.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return gameObjectValue.GetComponentInChildren<T>(includeInactive); }

@@ -280,6 +280,5 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName); }
-        public static void LoadScene(int sceneBuildIndex) { Engine.LoadScene(Engine.BuildScenes[sceneBuildIndex]); }
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine
         public int layer;
         public bool isStatic;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] components) : this(name, true)
         {
@@ -82,10 +81,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-        }
-        public Component GetComponent(string type)
-        {
-            return components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
 

@@ -50,7 +50,6 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
         public static void OpenURL(string url) { OpenedUrls.Add(url); }
         public static void LoadLevel(string name) { Engine.LoadScene(name); }
-        public static void LoadLevel(int index) { Engine.LoadScene(Engine.BuildScenes[index]); }
         internal static void Reset() { OpenedUrls.Clear(); platform = RuntimePlatform.Android; }
     }
 
@@ -76,15 +75,10 @@ namespace UnityEngine
         static void Set(string key, string value) { values[key] = value; Save(); }
 
         public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static int GetInt(string key, int defaultValue = 0)
         {
             return values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        }
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            return values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
         }
         public static string GetString(string key, string defaultValue = "")
         {
