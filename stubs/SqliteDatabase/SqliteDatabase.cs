@@ -26,10 +26,6 @@ public class SqliteDatabase
         using (var reader = command.ExecuteReader())
         {
             var table = new DataTable();
-            for (int i = 0; i < reader.FieldCount; i++)
-            {
-                table.Columns.Add(reader.GetName(i));
-            }
             while (reader.Read())
             {
                 var row = new DataRow();
@@ -77,7 +73,6 @@ public class SqliteDatabase
 
 public class DataTable
 {
-    public List<string> Columns = new List<string>();
     public List<DataRow> Rows = new List<DataRow>();
 
     public DataRow this[int index]

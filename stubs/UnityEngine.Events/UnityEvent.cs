@@ -32,11 +32,6 @@ namespace UnityEngine.Events
         {
             return Calls.ToArray();
         }
-
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
-        }
     }
 
     [Serializable]
@@ -77,10 +72,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            foreach (UnityAction<T0, T1, T2> call in CurrentCalls()) call(arg0, arg1, arg2);
-        }
     }
 
     [Serializable]
@@ -88,9 +79,5 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
         public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-        {
-            foreach (UnityAction<T0, T1, T2, T3> call in CurrentCalls()) call(arg0, arg1, arg2, arg3);
-        }
     }
 }

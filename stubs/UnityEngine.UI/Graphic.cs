@@ -42,12 +42,6 @@ namespace UnityEngine.UI
             if (m_OnDirtyVertsCallback != null) m_OnDirtyVertsCallback();
         }
 
-        public virtual void SetMaterialDirty()
-        {
-            if (!IsActive()) return;
-            if (m_OnDirtyMaterialCallback != null) m_OnDirtyMaterialCallback();
-        }
-
         public void RegisterDirtyLayoutCallback(UnityAction action) { m_OnDirtyLayoutCallback += action; }
         public void UnregisterDirtyLayoutCallback(UnityAction action) { m_OnDirtyLayoutCallback -= action; }
         public void RegisterDirtyVerticesCallback(UnityAction action) { m_OnDirtyVertsCallback += action; }

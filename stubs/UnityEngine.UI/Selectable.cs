@@ -9,10 +9,7 @@ namespace UnityEngine.UI
     [Serializable]
     public struct ColorBlock
     {
-        public Color normalColor;
-        public Color highlightedColor;
         public Color pressedColor;
-        public Color disabledColor;
     }
 
     public class Selectable : UIBehaviour

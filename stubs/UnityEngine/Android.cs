@@ -16,13 +16,11 @@ namespace UnityEngine
     {
         public string ClassName { get; private set; }
         public string Method { get; private set; }
-        public object[] Args { get; private set; }
 
-        public AndroidJavaCall(string className, string method, object[] args)
+        public AndroidJavaCall(string className, string method)
         {
             ClassName = className;
             Method = method;
-            Args = args;
         }
     }
 
@@ -41,14 +39,12 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) { Run(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { Run(methodName, args); return default(T); }
         public void CallStatic(string methodName, params object[] args) { Run(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { Run(methodName, args); return default(T); }
 
         /// <summary>A static field: an object field (such as UnityPlayer.currentActivity) is a new Java object.</summary>
         public T GetStatic<T>(string fieldName)
         {
-            Calls.Add(new AndroidJavaCall(className, fieldName, new object[0]));
+            Calls.Add(new AndroidJavaCall(className, fieldName));
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(className + "." + fieldName);
             return default(T);
         }
@@ -59,7 +55,7 @@ namespace UnityEngine
         private void Run(string methodName, object[] args)
         {
             args = args ?? new object[0];
-            Calls.Add(new AndroidJavaCall(className, methodName, args));
+            Calls.Add(new AndroidJavaCall(className, methodName));
             string message = string.Empty;
             if (className == StoragePlugin && methodName == "saveFileByteData")
             {

@@ -11,7 +11,6 @@ namespace UnityEngine
     {
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
-        public float volume { get; set; } = 1f;
 
         /// <summary>True from Play of a clip until Stop: clips have no length here.</summary>
         public bool isPlaying { get; private set; }

@@ -43,11 +43,6 @@ namespace UnityEngine
         public GameObject gameObject { get; set; }
         public ContactPoint2D[] contacts { get; set; }
 
-        public Collision2D()
-        {
-            contacts = new ContactPoint2D[0];
-        }
-
         public Collision2D(GameObject gameObject, params ContactPoint2D[] contacts)
         {
             this.gameObject = gameObject;

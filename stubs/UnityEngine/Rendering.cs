@@ -8,12 +8,11 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         /// <summary>A sprite showing the rect of texture (in pixels, from the bottom left).</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot };
+            return new Sprite { texture = texture, rect = rect };
         }
     }
 
@@ -47,7 +46,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader { get; set; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
 
@@ -55,9 +53,7 @@ namespace UnityEngine
         { }
 
         public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
+        { }
     }
 
     /// <summary>Materials are shared as they are set: material and sharedMaterial are the first of materials.</summary>
@@ -88,7 +84,6 @@ namespace UnityEngine
         }
 
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingOrder { get; set; }
     }
 
     public class MeshRenderer : Renderer

@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public enum TextureWrapMode
     {
-        Repeat,
         Clamp
     }
 
@@ -32,10 +31,6 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        /// <summary>A blank placeholder, as the host's art assets are.</summary>
-        public Texture2D() : this(2, 2)
-        { }
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
         { }
 
@@ -48,11 +43,6 @@ namespace UnityEngine
             pixels = new Color[width * height];
         }
 
-        public Color[] GetPixels()
-        {
-            return (Color[])pixels.Clone();
-        }
-
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             CheckBlock(x, y, blockWidth, blockHeight);
@@ -60,11 +50,6 @@ namespace UnityEngine
             for (int row = 0; row < blockHeight; row++)
                 Array.Copy(pixels, (y + row) * width + x, block, row * blockWidth, blockWidth);
             return block;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            SetPixels(0, 0, width, height, colors);
         }
 
         public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)

@@ -8,13 +8,11 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         private static readonly HttpClient client = new HttpClient();
 
         private volatile bool done;
-        private string errorValue;
-        private byte[] bytesValue = new byte[0];
         private Dictionary<string, string> headers = new Dictionary<string, string>();
 
         public string url { get; private set; }
@@ -36,34 +34,22 @@ namespace UnityEngine
                         received[header.Key] = string.Join(", ", header.Value);
                     received["STATUS"] = string.Format("HTTP/{0} {1} {2}",
                         response.Version, (int)response.StatusCode, response.ReasonPhrase);
-                    bytesValue = await response.Content.ReadAsByteArrayAsync();
                     headers = received;
-                    if (!response.IsSuccessStatusCode)
-                        errorValue = string.Format("{0} {1}", (int)response.StatusCode, response.ReasonPhrase);
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                errorValue = e.Message;
+                // A failed request is done with no headers.
             }
             done = true;
         }
 
-        public bool isDone { get { return done; } }
         public override bool keepWaiting { get { return !done; } }
-
-        /// <summary>Null when the request succeeded.</summary>
-        public string error { get { return done ? errorValue : null; } }
-        public byte[] bytes { get { return done ? bytesValue : new byte[0]; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
         /// <summary>The response headers, with the status line under "STATUS".</summary>
         public Dictionary<string, string> responseHeaders
         {
             get { return done ? headers : new Dictionary<string, string>(); }
         }
-
-        public void Dispose()
-        { }
     }
 }
