@@ -23,7 +23,7 @@ namespace App.Tests
         /// <summary>
         /// Builds a scene object as a scene load does: inactive while the host sets it up, then activated.
         /// </summary>
-        protected static GameObject Build(string name, Action<GameObject> setup = null, Transform parent = null)
+        public static GameObject Build(string name, Action<GameObject> setup = null, Transform parent = null)
         {
             var go = new GameObject(name);
             go.SetActive(false);
