@@ -6,6 +6,7 @@ using App.Model.Database.Tables;
 using App.Observal;
 using App.UI;
 using App.UI.Quest;
+using App.UI.Top;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -108,15 +109,28 @@ namespace App.Tests
         }
 
         [Fact]
-        public void NextMovesToTheNextFloor()
+        public void NextMovesToTheNextFloorAndTheBackKeyToTopKeepsIt()
         {
             Floor(1, true);
+            Pick(CardTypes.Search, CardTypes.Search);
             Pick(CardTypes.Next, CardTypes.Next);
             Assert.Equal(2, User.CurrentFloor);
             Assert.Equal("Dungeon", Engine.LoadedScene);
             Assert.Equal("地下2階", Find<Text>("AreaName").text);
             Assert.Single(GameObject.FindGameObjectsWithTag("PanelManager"));
             Assert.Equal(16, Field().CountAvailable());
+
+            Pick(CardTypes.Search, CardTypes.Search);
+            T Part<T>() where T : Component => Make(typeof(T).Name, null, null, typeof(T)).GetComponent<T>();
+            var back = Part<DungeonReceiverBackKeyPress>();
+            Set(back, "menu", Part<Menu>()); Set(back, "menuEquipment", Part<MenuEquipment>()); Set(back, "menuItem", Part<MenuItem>());
+            Set(back, "menuStatus", Make("MenuStatus", null, go => go.AddComponent<MenuStatus>().SubCover = new GameObject("SubCover")).GetComponent<MenuStatus>());
+            Engine.RegisterScene("Top", () => new GameObject("User").AddComponent<UserController>());
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Steps(2);
+            Assert.Equal("Top", Engine.LoadedScene);
+            Assert.Equal((2, 6), (User.CurrentFloor, User.ExtraPoint));
+            Assert.Equal(2, new Users().Find().CurrentFloor);
         }
 
         [Theory]

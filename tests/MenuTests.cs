@@ -215,8 +215,7 @@ namespace App.Tests
             Engine.Step();
             Assert.Equal((100, 100), (s.Stamina.ActualValue, Data.HP));
             Assert.Equal("x1", Label(Rows(s.ItemList).Single(), "Count"));
-            UserDataManager.GetInstance().Setup();
-            Assert.Equal(1, Data.Items.Single().Count);
+            Assert.Equal((1, 100), (new UserItems().FindAll<UserItem>().Single().Count, new Users().Find().HP));
         }
 
         [Fact]
@@ -295,8 +294,7 @@ namespace App.Tests
             Assert.Equal("魔法使い", s.Stamina.CharaName.text);
             s.Status.OnTapSubCover();
             Assert.False(s.Status.PanelAvatars.gameObject.activeSelf);
-            Data.Setup();
-            Assert.Equal(2, Data.EquipAvatar.RowID);
+            Assert.Equal(2, new Users().Find().AvatarId);
         }
 
         [Fact]

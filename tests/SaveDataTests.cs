@@ -116,28 +116,26 @@ public class SaveDataTests
 		ud.AddMonsterRecord(lastBoss);
 		ud.Sync();
 
-		ud.Setup();
-		Assert.Equal(6, ud.Items.Single().Count);
-		Assert.Equal(new[] {1, 2, 3}, ud.Avatars.Select(a => a.AvatarId));
-		Assert.Equal(3, ud.EquipAvatar.RowID);
-		Assert.Equal(2, ud.MonsterRecords.Single(m => m.MonsterId == 9).Count);
+		Assert.Equal(6, new UserItems().FindAll<UserItem>().Single().Count);
+		Assert.Equal(new[] {1, 2, 3}, new UserAvatars().FindAll<UserAvatar>().Select(a => a.AvatarId));
+		Assert.Equal(3, new Users().Find().AvatarId);
+		Assert.Equal(2, new UserMonsters().FindAll<UserMonster>().Single(m => m.MonsterId == 9).Count);
 	}
 
 	[Fact]
-	public void OnlySyncWritesStatus()
+	public void SetupKeepsStatusTheFloorIsWrittenAtOnceTheRestBySync()
 	{
 		var ud = Fresh();
-		ud.HP = 7;
 		ud.CurrentFloor = 3;
-		ud.AddExtraPoint(2);
-		ud.Setup();
-		Assert.Equal((UserDataManager.BaseHP, 1, 0), (ud.HP, ud.CurrentFloor, ud.ExtraPoint));
 		ud.HP = 7;
-		ud.CurrentFloor = 3;
 		ud.AddExtraPoint(2);
-		ud.Sync();
 		ud.Setup();
 		Assert.Equal((7, 3, 2), (ud.HP, ud.CurrentFloor, ud.ExtraPoint));
+		var saved = new Users().Find();
+		Assert.Equal((UserDataManager.BaseHP, 3, 0), (saved.HP, saved.CurrentFloor, saved.ExtraPoint));
+		ud.Sync();
+		saved = new Users().Find();
+		Assert.Equal((7, 3, 2), (saved.HP, saved.CurrentFloor, saved.ExtraPoint));
 	}
 
 	[Fact]

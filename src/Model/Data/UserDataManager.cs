@@ -1,8 +1,8 @@
 /*
  * The player's save data: the user's row and the rows that belong to it (owned equipment, items,
- * avatars, monster records). Changes to HP, floor, points and what is equipped stay in memory until
- * Sync writes them; items, avatars and monster records are written as they are added. Treasure
- * found on a floor is temporary until SyncTemporary makes it the player's.
+ * avatars, monster records). Changes to HP, points and what is equipped stay in memory until
+ * Sync writes them; the floor is written as it changes, and items, avatars and monster records as
+ * they are added. Treasure found on a floor is temporary until SyncTemporary makes it the player's.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -50,18 +50,20 @@ namespace App.Model.Data
 			{
 				instance = new UserDataManager();
 			}
-			if (instance.user == null || instance.dataPath != Application.persistentDataPath)
-			{
-				instance.Setup();
-			}
+			instance.Setup();
 			return instance;
 		}
 
 		/// <summary>
-		/// Opens the save data, making the user (with the first avatar) on first start.
+		/// Opens the save data, making the user (with the first avatar) on first start; once open for
+		/// the engine's data folder, what is in memory is kept.
 		/// </summary>
 		public void Setup()
 		{
+			if (user != null && dataPath == Application.persistentDataPath)
+			{
+				return;
+			}
 			var users = new Users();
 			dataPath = Application.persistentDataPath;
 			user = users.Find();
@@ -125,7 +127,7 @@ namespace App.Model.Data
 		public int CurrentFloor
 		{
 			get { return user.CurrentFloor; }
-			set { user.CurrentFloor = value; }
+			set { user.CurrentFloor = value; Sync(); }
 		}
 
 		public int HPExtra { get { return user.HPExtra; } }

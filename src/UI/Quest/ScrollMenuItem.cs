@@ -1,6 +1,7 @@
 /*
  * The item list: one row a held item, with its icon, name and count. Using one uses it up and
- * restores its Cure HP through the player's stamina controller, as the dungeon's cure does.
+ * restores its Cure HP through the player's stamina controller, as the dungeon's cure does, and
+ * writes that HP to the save file.
  * A row template has a Button, and children "Icon" (Image), "Name" and "Count" (Text).
  */
 using UnityEngine;
@@ -47,6 +48,7 @@ namespace App.UI.Quest {
                 return;
             }
             PlayerStamina.Cure(item.Cure, (currentStamina) => {});
+            UserDataManager.GetInstance().Sync();
             Refresh(false);
         }
         #endregion
