@@ -3,6 +3,8 @@ using System.Linq;
 using App.Model.Data;
 using App.Model.Database.Entities;
 using App.Model.Database.Tables;
+using App.Model.Sound;
+using App.Extensions;
 using App.Observal;
 using App.UI;
 using App.UI.Quest;
@@ -32,8 +34,11 @@ namespace App.Tests
 
         static Panel[] Shown { get { return Field().GetComponentsInChildren<Panel>(); } }
 
-        /// <summary>Taps a panel of each type and lets the pick play out: confirmed and the camera turned unless skipped.</summary>
-        static Panel[] Pick(CardTypes a, CardTypes b)
+        /// <summary>
+        /// Taps a panel of each type and lets the pick play out: confirmed and the camera turned unless
+        /// skipped, the result message tapped while it pops up when asked.
+        /// </summary>
+        static Panel[] Pick(CardTypes a, CardTypes b, bool tapWhilePopping = false)
         {
             var first = Shown.First(p => p.CurrentCard.CardType == a);
             var second = Shown.First(p => p != first && p.CurrentCard.CardType == b);
@@ -45,11 +50,15 @@ namespace App.Tests
                 Answer(true);
                 CameraAnimated();
             }
+            while (tapWhilePopping && Find<ResultMessageManager>("ResultMessagePanel").transform.localScale.x == 0f) Engine.Step();
+            if (tapWhilePopping) TapMessage();
             Engine.RunFor(6f);
             return new[] { first, second };
         }
 
         static string Message { get { return Find<ResultMessageManager>("ResultMessagePanel").Message.text; } }
+
+        static void TapMessage() { Find<Button>("ResultMessagePanel").onClick.Invoke(); }
 
         [Fact]
         public void FloorFromSaveDataIsLaidAndItsBestCountKept()
@@ -66,14 +75,16 @@ namespace App.Tests
         }
 
         [Fact]
-        public void SearchConfirmedGivesThreePointsAndTheTapRestoresTheCamera()
+        public void SearchConfirmedGivesThreePointsAndTheTapOnceShownRestoresTheCamera()
         {
             Floor(1, false);
-            var picked = Pick(CardTypes.Search, CardTypes.Search);
+            var picked = Pick(CardTypes.Search, CardTypes.Search, tapWhilePopping: true);
             Assert.Equal("探索", Find<ResultBoard>("ResultBoardRight").Headline.text);
             Assert.Equal(3, User.ExtraPoint);
             Assert.True(Cover.activeSelf);
-            Find<Button>("ResultMessagePanel").onClick.Invoke();
+            Assert.All(picked, p => Assert.False(p.gameObject.activeSelf));
+            Assert.Equal(1f, Find<ResultMessageManager>("ResultMessagePanel").transform.localScale.x);
+            TapMessage();
             CameraAnimated();
             Engine.Step();
             Assert.All(picked, p => Assert.False(p.gameObject.activeSelf));
@@ -234,18 +245,29 @@ namespace App.Tests
         }
 
         [Fact]
-        public void BackFromBattleTheFloorGoesOn()
+        public void BackFromBattleTheMusicAndTheFloorGoOn()
         {
-            var pm = Floor(1, true);
+            Engine.RegisterScene("Battle", () => BgmManager.Instance.Play(Bgm.Battle.FileName()));
+            var pm = Floor(1, false);
+            var music = BgmManager.Instance.GetComponent<AudioSource>();
+            Assert.Equal(Bgm.Dungeon.FileName(), music.clip.name);
             Pick(CardTypes.Monster, CardTypes.Monster);
+            Assert.Equal(Bgm.Battle.FileName(), music.clip.name);
             SceneConector.Instance.LoadScene(SceneConector.Scenes.Dungeon);
-            Engine.Step();
-            Engine.Step();
+            Engine.Steps(2);
+            Assert.Equal(Bgm.Dungeon.FileName(), music.clip.name);
             Assert.Single(Object.FindObjectsOfType<PanelManager>());
             Assert.Equal(6, Field().CountAvailable());
-            Pick(CardTypes.Search, CardTypes.Search);
+
+            var picked = Pick(CardTypes.Search, CardTypes.Search);
+            TapMessage();
+            CameraAnimated();
+            Engine.Step();
+            Assert.All(picked, p => Assert.False(p.gameObject.activeSelf));
+            Assert.False(Cover.activeSelf);
             Assert.Equal(3, User.ExtraPoint);
-            Assert.Equal(4, pm.GetComponentInChildren<Panels>().CountAvailable());
+            Pick(CardTypes.Treasure, CardTypes.Treasure);
+            Assert.Equal(2, pm.GetComponentInChildren<Panels>().CountAvailable());
         }
     }
 }

@@ -87,7 +87,8 @@ static class Program
         Build("CenterPoint", go => go.AddComponent<CamerAngle>().AnimatorCameraAngle = go.AddComponent<Animator>());
         foreach (var name in new[] { "ResultBoardLeft", "ResultBoardRight" })
             Build(name, go => { var r = go.AddComponent<ResultBoard>(); r.Icon = Part<Image>(go, "Icon"); r.Headline = Part<Text>(go, "Headline"); });
-        Build("ResultMessagePanel", go => { var m = go.AddComponent<ResultMessageManager>(); m.Message = Part<Text>(go, "Message"); m.Icon = Part<Image>(go, "Icon"); });
+        Build("ResultMessagePanel", go => { var m = go.AddComponent<ResultMessageManager>(); m.Message = Part<Text>(go, "Message"); m.Icon = Part<Image>(go, "Icon"); go.AddComponent<Button>().onClick.AddListener(m.OnTap); });
+        Make("Sound", null, typeof(App.UI.Quest.SoundController));
         Build("Stamina Player", go => go.AddComponent<Bar>().CharaName = Part<Text>(go, "Name"));
         Make("Player", null, typeof(PlayerStaminaController));
         foreach (var name in new[] { "WallLeft", "WallRight", "WallBack", "Ground" }) Make(name, null, typeof(MeshRenderer));

@@ -4,12 +4,14 @@ using UnityEngine.UI;
 namespace App.UI.Quest
 {
   /// <summary>
-  /// パネルをそろえた結果のメッセージ（タップで次へ：シーンでPanelManager.DoRestoreCameraAngleにつなぐ）
+  /// パネルをそろえた結果のメッセージ（タップで次へ：シーンでOnTapにつなぐ）
   /// </summary>
   public class ResultMessageManager : MonoBehaviour
   {
     public Text Message;
     public Image Icon;
+
+    private bool isTappable = false;
 
     void Awake()
     {
@@ -31,9 +33,21 @@ namespace App.UI.Quest
 
     public void Show(System.Action callback)
     {
+      isTappable = false;
       ITweenAdapter.Instance.Popup(gameObject, (go) => {
         if (callback != null) callback();
+        isTappable = true;
       });
+    }
+
+    /// <summary>
+    /// 表示しきったメッセージのタップ（Showごとに1回）：ダンジョンに残っているPanelManagerでカメラを戻す
+    /// </summary>
+    public void OnTap()
+    {
+      if (!isTappable) return;
+      isTappable = false;
+      GameObject.FindWithTag("PanelManager").GetComponent<PanelManager>().DoRestoreCameraAngle();
     }
 
     public void Hide()
