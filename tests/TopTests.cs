@@ -4,7 +4,6 @@ using System.Threading;
 using App.Model.Data;
 using App.Model.Database.Entities;
 using App.Model.Database.Tables;
-using App.Observal;
 using App.UI;
 using App.UI.Title;
 using App.UI.Top;
@@ -23,7 +22,8 @@ namespace App.Tests
         Dialog dialog;
         GameObject buttonPresent;
 
-        void Cover() { Build("Cover", go => cover = go.AddComponent<ScreenCover>()); }
+        /// <summary>The screen cover, its tap wired to OnTapView.</summary>
+        void Cover() { Build("Cover", go => { cover = go.AddComponent<ScreenCover>(); go.AddComponent<Button>().onClick.AddListener(cover.OnTapView); }); }
 
         void Present()
         {
@@ -156,10 +156,6 @@ namespace App.Tests
             user.SyncTemporary();
             user.AddMonsterRecord(new Monsters().FindById<Monster>(2));
             Collection(10);
-            var lifted = false;
-            NotificationCenter.GetInstance().SendNotification(
-                new Notification(Notification.Keys.ShowScreenCover, this, (Action)(() => lifted = true)));
-
             collection.Show();
             Engine.RunFor(0.6f);
             var cells = collection.Grid.GetComponentsInChildren<PanelCollectionGridItem>(true);
@@ -181,9 +177,8 @@ namespace App.Tests
             Assert.Equal(1f, cells[0].DescriptionArea.transform.localScale.y);
 
             collection.OnTapCloseButton();
-            Assert.True(lifted && !collection.IsShow && !cover.gameObject.activeSelf);
             Engine.RunFor(0.4f);
-            Assert.False(collection.gameObject.activeSelf);
+            Assert.False(collection.IsShow || collection.gameObject.activeSelf || cover.gameObject.activeSelf);
         }
 
         PanelSettings settings;
@@ -222,13 +217,6 @@ namespace App.Tests
             Assert.Equal(AppPrefs.YesNo.No, AppPrefs.GetSoundBGM());
             Tap(settings.TriggerSE);
             Assert.Equal(AppPrefs.YesNo.No, AppPrefs.GetSoundSE());
-
-            settings.Show();
-            Engine.RunFor(0.6f);
-            Assert.Equal(-200f, settings.transform.localPosition.y, 3);
-            settings.OnTapClose();
-            Engine.RunFor(0.6f);
-            Assert.Equal(800f, settings.transform.localPosition.y, 3);
         }
 
         [Fact]
@@ -246,7 +234,7 @@ namespace App.Tests
         }
 
         [Fact]
-        public void BackKeyClosesSettingsCollectionMenuThenLoadsTitle()
+        public void EachPanelRaisesTheCoverAndItsCloseButtonCoverTapOrBackKeyLiftsIt()
         {
             Collection(0);
             Settings();
@@ -261,18 +249,29 @@ namespace App.Tests
                 Set(back, "screenCover", cover);
             });
             Engine.Step();
+            Func<bool> closed = () => !(settings.IsShow || collection.IsShow || menu.IsShow || cover.gameObject.activeSelf);
+
             settings.Show();
+            Engine.RunFor(0.6f);
+            Assert.Equal(-200f, settings.transform.localPosition.y, 3);
+            Assert.True(cover.gameObject.activeSelf);
+            settings.OnTapClose();
+            Engine.RunFor(0.6f);
+            Assert.Equal(800f, settings.transform.localPosition.y, 3);
+            Assert.True(closed());
+
             collection.Show();
+            Engine.RunFor(0.6f);
+            Tap(cover);
+            Engine.RunFor(0.4f);
+            Assert.True(closed() && !collection.gameObject.activeSelf);
+
             menu.Show();
             Engine.RunFor(0.6f);
-
-            Func<bool[]> shown = () => new[] { settings.IsShow, collection.IsShow, menu.IsShow };
-            foreach (var expected in new[] { new[] { false, true, true }, new[] { false, false, true }, new[] { false, false, false } })
-            {
-                Engine.PressKey(KeyCode.Escape);
-                Engine.Step();
-                Assert.Equal(expected, shown());
-            }
+            Assert.True(cover.gameObject.activeSelf);
+            Engine.PressKey(KeyCode.Escape);
+            Engine.RunFor(0.4f);
+            Assert.True(closed() && !menu.gameObject.activeSelf);
             Engine.PressKey(KeyCode.Escape);
             Engine.Step();
             Engine.Step();

@@ -1,8 +1,10 @@
 /*
- * Keeps the continue menu inactive from Awake until Show activates it and pops it up; Hide plays
- * the dismiss tween and deactivates it only when that tween completes.
+ * Keeps the continue menu inactive from Awake until Show activates it, raises the screen cover (its
+ * tap hides the menu) and pops it up; Hide plays the dismiss tween and deactivates it only when
+ * that tween completes.
  */
 using UnityEngine;
+using App.Observal;
 
 namespace App.UI.Top {
     public class MenuContinueController : MonoBehaviour {
@@ -25,6 +27,7 @@ namespace App.UI.Top {
         public void Show() {
             isShow = true;
             gameObject.SetActive( true );
+            NotificationCenter.GetInstance().SendNotification( new Notification( Notification.Keys.ShowScreenCover, gameObject, (System.Action) Hide ) );
 
             ITweenAdapter.Instance.Popup( gameObject );
         }

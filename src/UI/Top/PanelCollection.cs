@@ -1,9 +1,11 @@
 /*
  * Lists equipment or monsters in Grid, chosen by the active toggle in Switcher. Show activates the
- * panel, refreshes Grid for the stored type and pops it up; Hide dismisses then deactivates it.
+ * panel, refreshes Grid for the stored type, raises the screen cover (its tap hides the panel) and
+ * pops it up; Hide dismisses then deactivates it.
  * Toggle changes store the type and redraw only while the panel is active.
  */
 using UniLinq;
+using App.Observal;
 using UnityEngine;
 
 namespace App.UI.Top {
@@ -32,6 +34,7 @@ namespace App.UI.Top {
             gameObject.SetActive( true );
 
             Grid.Refresh(currentCollectionType);
+            NotificationCenter.GetInstance().SendNotification(new Notification(Notification.Keys.ShowScreenCover, gameObject, (System.Action) Hide));
 
             ITweenAdapter.Instance.Popup(gameObject);
         }

@@ -1,14 +1,16 @@
 /*
  * Slides the settings panel in and out and saves the music and sound-effect switches to AppPrefs.
  * Start sets the toggles from the saved prefs. Show records the panel's current Y before sliding
- * to the end marker, and Hide slides back to that Y, so Hide relies on an earlier Show. The music
- * toggle also starts or stops the top music at once.
+ * to the end marker, and Hide slides back to that Y, so Hide relies on an earlier Show. Show also
+ * raises the screen cover, whose tap hides the panel. The music toggle also starts or stops the
+ * top music at once.
  */
 using UnityEngine;
 using UnityEngine.UI;
 using App.Extensions;
 using App.Model.Sound;
 using App.Model.Data;
+using App.Observal;
 
 namespace App.UI.Top
 {
@@ -57,6 +59,7 @@ public class PanelSettings : MonoBehaviour
 		isShow = true;
 		
 		restorePositionY = gameObject.transform.localPosition.y;
+		NotificationCenter.GetInstance().SendNotification(new Notification(Notification.Keys.ShowScreenCover, gameObject, (System.Action) Hide));
 		ITweenAdapter.Instance.SlideIn(this.gameObject, endMarker.transform.localPosition, null);
 	}
 	
