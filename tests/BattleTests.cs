@@ -267,6 +267,10 @@ namespace App.Tests
             lava = Fire(mob, lava);
             Trigger(lava.transform, "OnTriggerEnter2D", Player);
             Assert.Equal(hp -= User.MaxHP / 5, User.HP);
+            Trigger(lava.transform, "OnTriggerEnter2D", mob);
+            Stay(lava.transform, mob, 0.25f);
+            Trigger(lava.transform, "OnTriggerExit2D", mob);
+            Assert.Equal(hp, User.HP);
             Stay(lava.transform, Player, 0.25f);
             Assert.Equal(hp -= 10, User.HP);
             lava.SendMessage("OnAnimationLastFrame");
@@ -287,6 +291,7 @@ namespace App.Tests
             var trap = Object.FindObjectOfType<Trap>();
             Trigger(trap, "OnTriggerEnter2D", Player);
             Stay(trap, Player, 1.45f);
+            Stay(trap, Mobs[0], 0.1f);
             Assert.Equal(100, User.HP);
             Stay(trap, Player, 0.1f);
             Assert.Equal(95, User.HP);

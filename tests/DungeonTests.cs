@@ -159,11 +159,12 @@ namespace App.Tests
         public void MismatchCostsTheFloorsDamageAndPutsThePanelsBack()
         {
             Floor(1, false);
+            foreach (var p in Shown) p.transform.rotation = Quaternion.Euler(30, 0, 0);
             var picked = Pick(CardTypes.Search, CardTypes.Monster);
             CameraAnimated();
             Engine.Step();
             Assert.Equal(95, User.HP);
-            Assert.All(picked, p => Assert.True(p.gameObject.activeSelf));
+            Assert.All(picked, p => Assert.True(p.gameObject.activeSelf && Quaternion.Euler(30, 0, 0) == p.transform.rotation));
             Assert.Equal(8, Field().CountAvailable());
             Assert.False(Cover.activeSelf);
         }

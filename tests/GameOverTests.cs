@@ -45,18 +45,20 @@ namespace App.Tests
             result.CallbackFin.AddListener(back.Show);
             result.CallForceShow.AddListener(() => forced++);
             TextGameOver title = null;
+            var canvas = new GameObject("Canvas");
+            canvas.transform.position = new Vector3(240, 400, 0);
             Build("TextGameOver", go =>
             {
                 title = go.AddComponent<TextGameOver>();
                 title.CallbackFin.AddListener(result.Show);
-            });
+            }, canvas.transform);
             Engine.Step();
             var music = BgmManager.Instance.GetComponent<AudioSource>();
             Assert.True(music.isPlaying && music.clip.name == "game_maoudamashii_7_event38");
             Assert.True(result.transform.localScale == Vector3.zero && back.transform.localScale == Vector3.zero);
 
             Engine.RunFor(1.1f);
-            Assert.Equal(330f, title.transform.localPosition.y, 3);
+            Assert.True(new Vector3(0, 330, 0) == title.transform.localPosition);
             Engine.RunFor(0.6f);
             Assert.Equal(1f, result.transform.localScale.x);
             Engine.RunFor(0.6f);

@@ -41,6 +41,12 @@ namespace App.Tests
         public static string OkText(Dialog d) => d.OkOnly.GetComponentInChildren<Text>(true).text;
     }
 
+    /// <summary>A scene script that reaches the sound effects in its Awake, before theirs has run.</summary>
+    internal class EarlySound : MonoBehaviour
+    {
+        void Awake() { SEManager.Instance.ToString(); }
+    }
+
     public class SharedUiTests : WorldTest
     {
         [Fact]
@@ -179,6 +185,7 @@ namespace App.Tests
         public void SEPlaysOnlyWhileOnAndClickSoundsOnlyUsableControls()
         {
             Engine.RegisterAsset("Audio/SE/normal", new AudioClip { name = "normal" });
+            Build("Sounds", go => { go.AddComponent<EarlySound>(); go.AddComponent<SEManager>(); });
             var button = new GameObject("Button", typeof(Button), typeof(ClickController)).GetComponent<Button>();
             var disabled = new GameObject("Disabled", typeof(Button), typeof(ClickController)).GetComponent<Button>();
             disabled.interactable = false;

@@ -79,7 +79,9 @@ namespace App.Tests
             Assert.Equal(6, field.CountAvailable());
             Assert.StartsWith("見事そろいました", Said);
             Answer(true);
+            field.Get(2).transform.rotation = field.Get(3).transform.rotation = Quaternion.Euler(30, 0, 0);
             Pick(field, 2, 3, false);
+            Assert.True(Quaternion.Euler(30, 0, 0) == field.Get(3).transform.rotation);
             Assert.Equal(95, User.HP);
             Assert.StartsWith("あらー", Said);
             Answer(true);

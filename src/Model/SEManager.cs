@@ -38,12 +38,12 @@ namespace App.Model
 
 
         /// <summary>
-        /// The first instance to wake keeps itself across scene loads and loads the clips; any
-        /// later one removes itself and its GameObject.
+        /// The first instance to wake, or the scene's one that Instance found before it woke, keeps
+        /// itself across scene loads and loads the clips; any other removes itself and its GameObject.
         /// </summary>
         void Awake()
         {
-            if (sInstance == null)
+            if (sInstance == null || sInstance == this)
             {
                 sInstance = this;
                 DontDestroyOnLoad(this);

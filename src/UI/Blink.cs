@@ -45,7 +45,8 @@ namespace App.UI
 		{
 			target.color = new Color(originColor.r + (diffColor.r * newValue),
 			                         originColor.g + (diffColor.g * newValue),
-			                         originColor.b + (diffColor.b * newValue));
+			                         originColor.b + (diffColor.b * newValue),
+			                         originColor.a + (diffColor.a * newValue));
 			float scale = 1.0f + 0.2f * newValue;
 			target.transform.localScale = new Vector2(scale, scale);
 		}

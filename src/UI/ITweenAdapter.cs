@@ -42,7 +42,7 @@ namespace App.UI
 
 
     void Awake() {
-      if (sInstance == null) {
+      if (sInstance == null || sInstance == this) {
         sInstance = this;
         DontDestroyOnLoad(this);
       } else {

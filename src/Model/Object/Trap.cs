@@ -68,7 +68,8 @@ namespace App.Model.Object
         }
         void OnTriggerStay2D (Collider2D other)
         {
-            UpdateChecker();
+            // Only the tracked player's stay advances the timer, once a step.
+            if (targetPlayer != null && other.gameObject.Equals(targetPlayer.gameObject)) UpdateChecker();
         }
 
         void OnTriggerExit2D (Collider2D collider)

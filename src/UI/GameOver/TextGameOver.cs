@@ -68,7 +68,7 @@ namespace App.UI.GameOver
     /// <param name="newVal">新しいY座標</param>
     public void OnUpdatePositionY(float newVal)
     {
-      rectTransform.localPosition = new Vector2(transform.position.x, newVal);
+      rectTransform.localPosition = new Vector2(rectTransform.localPosition.x, newVal);
     }
   }
 }

@@ -63,6 +63,7 @@ namespace App.UI.Quest
       tex.Apply();
 
       var screenshot = tex.EncodeToPNG();
+      Destroy(tex);
 
 #if UNITY_IOS
       // iOSでプラグインから呼んでも保存できなかったため，

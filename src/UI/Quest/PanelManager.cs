@@ -557,7 +557,7 @@ private IEnumerator FinSelection(bool isMatch, System.Action afterFin)
 	var index = 0;
 	selectedPanels.ForEach((obj) => {
 		obj.GetComponent<Panel>().DeSelected();
-		obj.transform.rotation = Quaternion.Euler(restorePanels[index].RotationX, obj.transform.rotation.y, obj.transform.rotation.z);
+		obj.transform.rotation = Quaternion.Euler(restorePanels[index].RotationX, obj.transform.eulerAngles.y, obj.transform.eulerAngles.z);
 		obj.transform.position = new Vector3(obj.transform.position.x, restorePanels[index].PositionY, obj.transform.position.z);
 		index++;
 	});
@@ -708,7 +708,7 @@ private class RestoreTransForm
 	private float positionY;
 	public RestoreTransForm(Transform transform)
 	{
-		rotationX = transform.rotation.x;
+		rotationX = transform.eulerAngles.x;
 		positionY  = transform.position.y;
 	}
 	public float RotationX { get{ return rotationX; } }

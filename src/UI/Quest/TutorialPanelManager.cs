@@ -426,6 +426,7 @@ namespace App.UI.Quest
         /// </summary>
         private void ConfirmSelectedPanelNonAnimation()
         {
+            ClearTutorialScreen(); //チュートリアルなので
             restorePanels[0] = new RestoreTransForm(selectedPanels[0].transform);
             restorePanels[1] = new RestoreTransForm(selectedPanels[1].transform);
             DecidedPanels[0].Show( () =>
@@ -731,7 +732,7 @@ namespace App.UI.Quest
             selectedPanels.ForEach((GameObject obj)=>
             {
                 obj.GetComponent<Panel>().DeSelected();
-                obj.transform.rotation = Quaternion.Euler(restorePanels[index].RotationX, obj.transform.rotation.y, obj.transform.rotation.z);
+                obj.transform.rotation = Quaternion.Euler(restorePanels[index].RotationX, obj.transform.eulerAngles.y, obj.transform.eulerAngles.z);
                 obj.transform.position = new Vector3(obj.transform.position.x, restorePanels[index].PositionY, obj.transform.position.z);
                 index++;
             });
@@ -889,7 +890,7 @@ namespace App.UI.Quest
 
             public RestoreTransForm(Transform transform)
             {
-                rotationX = transform.rotation.x;
+                rotationX = transform.eulerAngles.x;
                 positionY = transform.position.y;
             }
 

@@ -1,7 +1,8 @@
 /*
  * Lava hurts a player with a stamina controller in two ways. On entry it deals a single hit of
  * MaxHP times DamageRatio. After that it deals DamageValue each time more than 0.2 seconds of
- * contact add up. Leaving drops the target, and the last animation frame calls Clear.
+ * the player's contact add up. Other colliders entering, staying or leaving change nothing; the
+ * player leaving drops the target, and the last animation frame calls Clear.
  */
 using App.Interface;
 using App.Model.Object;
@@ -28,9 +29,9 @@ namespace App.Model.Object.Skills
 
         void OnTriggerEnter2D(Collider2D collision)
         {
+            // Only a collider with a stamina controller becomes the target.
+            if (collision.gameObject.GetComponent<PlayerStaminaController>() == null) return;
             inTime = 0.0f;
-            // Any collider that enters overwrites the target, and one without a stamina controller
-            // sets it to null, which stops the periodic damage.
             targetPlayerStamina = collision.gameObject.GetComponent<PlayerStaminaController>();
             if(targetPlayerStamina != null)
             {
@@ -43,7 +44,7 @@ namespace App.Model.Object.Skills
 
         void OnTriggerStay2D(Collider2D collision)
         {
-            if(targetPlayerStamina == null)
+            if(targetPlayerStamina == null || collision.gameObject != targetPlayerStamina.gameObject)
             {
                 return;
             }
@@ -59,7 +60,7 @@ namespace App.Model.Object.Skills
 
         void OnTriggerExit2D(Collider2D collision)
         {
-            targetPlayerStamina = null;
+            if (collision.gameObject.GetComponent<PlayerStaminaController>() == targetPlayerStamina) targetPlayerStamina = null;
         }
         #endregion
 
