@@ -30,9 +30,10 @@ namespace App.Model.Object.Skills
         void OnTriggerEnter2D(Collider2D collision)
         {
             // Only a collider with a stamina controller becomes the target.
-            if (collision.gameObject.GetComponent<PlayerStaminaController>() == null) return;
+            var stamina = collision.gameObject.GetComponent<PlayerStaminaController>();
+            if (stamina == null) return;
             inTime = 0.0f;
-            targetPlayerStamina = collision.gameObject.GetComponent<PlayerStaminaController>();
+            targetPlayerStamina = stamina;
             if(targetPlayerStamina != null)
             {
                 // With MaxHP 200 and DamageRatio 0.1 the entry hit is 20.
