@@ -265,7 +265,7 @@ namespace App.Tests
             self.LookAt2D(target, Vector2.right);
             Assert.Equal(90f, self.eulerAngles.z, 3);
 
-            // (0, 2) and (0, -3) lie exactly on sector edges.
+            // (0, 2) and (0, -3) point straight up and down, at angles 0 and 180.
             Assert.Equal(new[] { new Vector2(0, 1), new Vector2(1, 1), new Vector2(-1, 0), new Vector2(0, -1) },
                 new[] { new Vector2(0, 2), new Vector2(3, 3), new Vector2(-5, 0.2f), new Vector2(0, -3) }.Select(v => v.Convert8PatternDirection()));
 

@@ -12,7 +12,7 @@ namespace App.Extensions {
 
 		public static void LookAt2D(this Transform self, Vector3 target, Vector2 forward) {
 			//回転角度の計算
-			float diffPoint = GetForwardDiffPoint(forward);
+			float forwardAngle = GetForwardAngle(forward);
 			Vector3 vectorToTarget = target - self.position;
 
 			//回転処理
@@ -20,10 +20,10 @@ namespace App.Extensions {
 			// Example: a target straight above gives an angle2D of 90; with forward set to
 			// Vector2.up the offset is also 90, so the rotation is 0 and the up axis already faces
 			// the target.
-			self.rotation = Quaternion.AngleAxis(angle2D - diffPoint, Vector3.forward);
+			self.rotation = Quaternion.AngleAxis(angle2D - forwardAngle, Vector3.forward);
 		}
 
-		private static float GetForwardDiffPoint(Vector2 forward) {
+		private static float GetForwardAngle(Vector2 forward) {
 			// Only exact equality with up gives an offset; right and every other vector give 0,
 			// which treats +x as forward.
 			if (Equals(forward, Vector2.up)) {

@@ -11,9 +11,9 @@ namespace App.UI
 
         public virtual void Press()
         {
-			AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity");
-			obj.Call("finish");
+			AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			activity.Call("finish");
         }
     }
 }

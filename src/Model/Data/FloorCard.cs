@@ -22,9 +22,9 @@ namespace App.Model.Data
 			Total = split.Length;
 
 			Types = new List<FloorCard>();
-			foreach (var i in split)
+			foreach (var code in split)
 			{
-				Types.Add(new FloorCard(int.Parse(i.ToString())));
+				Types.Add(new FloorCard(int.Parse(code)));
 			}
 		}
 

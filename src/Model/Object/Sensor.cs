@@ -34,8 +34,8 @@ namespace App.Model.Object{
         releaseTarget();
         return;
       }
-      Vector2 position = target.transform.position - parent.transform.position;
-      moveDirection = position.normalized;
+      Vector2 toTarget = target.transform.position - parent.transform.position;
+      moveDirection = toTarget.normalized;
     }
 
     void FixedUpdate(){

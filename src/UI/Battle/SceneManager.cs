@@ -82,7 +82,7 @@ namespace App.UI.Battle
 				             	 "from", 0.0f,
 				             	 "to", 1.0f,
 				             	 "onupdate", "OnUpdateBloom"),
-				     delegate(GameObject gameObject) {
+				     delegate(GameObject go) {
 						if (stage.StageId > 100 && stage.StageId <= 300)
 						{
 							var userData = UserDataManager.GetInstance();
@@ -120,7 +120,7 @@ namespace App.UI.Battle
 				             	 "from", 0.0f,
 				             	 "to", 1.0f,
 				             	 "onupdate", "OnNoizeAndScratches"),
-				     (GameObject gameObject) => {
+				     (GameObject go) => {
 					
 					int random = Random.Range(1, 5);
 					if (random == 1)

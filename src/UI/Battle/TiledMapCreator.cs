@@ -164,11 +164,11 @@ namespace App.UI.Battle
 
 			// 大扠で表示面積まで拡大する
 			// Zがカメラ距離となったので、X,Y軸が大きいほうで拡大縮小する
-			int maxPx = Mathf.Max(layer.Width, layer.Height);
+			int maxTiles = Mathf.Max(layer.Width, layer.Height);
 
-			layerObj.transform.localScale = new Vector3 (maxPx, maxPx, 1);
+			layerObj.transform.localScale = new Vector3 (maxTiles, maxTiles, 1);
 			// 全体を丁度よい位置に移動する
-			float offsetXY = maxPx / 2f;
+			float offsetXY = maxTiles / 2f;
 			layerObj.transform.position = new Vector3(offsetXY, -offsetXY);
 
 			// テクスチャ描画用のメッシュをアタッチ
@@ -234,10 +234,10 @@ namespace App.UI.Battle
 			layerObj.GetComponent<MeshFilter>().sharedMesh.RecalculateBounds();
 
 			// シェーダ、レイヤー名、座標を再設定
-			var meshObj = layerObj.GetComponent<MeshRenderer>();
-			meshObj.sharedMaterial.mainTexture = tex;
+			var meshRenderer = layerObj.GetComponent<MeshRenderer>();
+			meshRenderer.sharedMaterial.mainTexture = tex;
 
-			meshObj.sortingLayerName = layer.Name;
+			meshRenderer.sortingLayerName = layer.Name;
 		}
 
 		/// <summary>
@@ -336,7 +336,7 @@ namespace App.UI.Battle
 						{
 							//編集
 							monster = currentStage
-								.factoryMonster(int.Parse(idProp.Value.ToString()));
+								.factoryMonster(int.Parse(idProp.Value));
 						}
 						else
 						{
@@ -372,58 +372,58 @@ namespace App.UI.Battle
 						continue;
 					}
 
-					GameObject gameObject = null;
+					GameObject mapObject = null;
 					//タイル上に座標を合わせる
 					//NOTE ロードとセットする場合も、XYはマップの左上基準（から始まってない気もする…）
 					if (type == ObjectType.Collistion)
 					{
-						gameObject = new GameObject(obj.Name);
-						gameObject.transform.position = convertObjectPositionToGameScene(obj.X, obj.Y, obj.Width, obj.Height);
-						gameObject.transform.localScale = new Vector3(obj.Width / currentTileSet.TileWidth,
+						mapObject = new GameObject(obj.Name);
+						mapObject.transform.position = convertObjectPositionToGameScene(obj.X, obj.Y, obj.Width, obj.Height);
+						mapObject.transform.localScale = new Vector3(obj.Width / currentTileSet.TileWidth,
 						                                              obj.Height / currentTileSet.TileHeight, 1);
 					}
 					else if (type == ObjectType.Foreground)
 					{
-						gameObject = new GameObject(obj.Name);
-						gameObject.transform.position = convertObjectPositionToGameScene(obj.X, obj.Y, obj.Width, obj.Height);
+						mapObject = new GameObject(obj.Name);
+						mapObject.transform.position = convertObjectPositionToGameScene(obj.X, obj.Y, obj.Width, obj.Height);
 
-						var spriteRenderer = gameObject.AddComponent<SpriteRenderer>();
-						spriteRenderer.sprite = this.tileSprites[int.Parse(obj.Name.ToString())];
+						var spriteRenderer = mapObject.AddComponent<SpriteRenderer>();
+						spriteRenderer.sprite = this.tileSprites[int.Parse(obj.Name)];
 					}
 					else if (type == ObjectType.BGMChanger)
 					{
-						gameObject = new GameObject(obj.Name);
-						gameObject.transform.position = convertObjectPositionToGameScene(obj.X, obj.Y, obj.Width, obj.Height);
+						mapObject = new GameObject(obj.Name);
+						mapObject.transform.position = convertObjectPositionToGameScene(obj.X, obj.Y, obj.Width, obj.Height);
 						
-						var collider = gameObject.AddComponent<BoxCollider2D>();
+						var collider = mapObject.AddComponent<BoxCollider2D>();
 						collider.isTrigger = true;
-						gameObject.AddComponent<BgmChanger>();
+						mapObject.AddComponent<BgmChanger>();
 					}
 					else
 					{
-						gameObject = Instantiate(Resources.Load(resource), 
+						mapObject = Instantiate(Resources.Load(resource), 
 						                         convertObjectPositionToGameScene(obj.X, obj.Y, obj.Width, obj.Height),
 						                         this.gameObject.transform.rotation) as GameObject;
 						if (type == ObjectType.Trap)
 						{
-							gameObject.transform.localScale = new Vector3(obj.Width / currentTileSet.TileWidth,
+							mapObject.transform.localScale = new Vector3(obj.Width / currentTileSet.TileWidth,
 							                                              obj.Height / currentTileSet.TileHeight, 1);
 						}
 					}
-					gameObject.transform.SetParent(objectGroup.transform, false);
+					mapObject.transform.SetParent(objectGroup.transform, false);
 
 					//Sprite、コライダーのリサイズは行なわない
 					//nameはmonsterListと連動しているので、編集しない
-					var mob = gameObject.GetComponent<Mob>();
+					var mob = mapObject.GetComponent<Mob>();
 					if (mob != null)
 					{
 						//残り数をカウントする為に、リストに追加
-						this.enemies.Add(gameObject);
+						this.enemies.Add(mapObject);
 						mob.Setup(monster);
 					}
 					if (type == ObjectType.Collistion)
 					{
-						var collider = gameObject.AddComponent<BoxCollider2D>();
+						mapObject.AddComponent<BoxCollider2D>();
 					}
 
 					if (obj.Properties == null)
@@ -432,18 +432,18 @@ namespace App.UI.Battle
 					var prop = obj.Properties.Find("Layer");
 					if (prop != null)
 					{
-						gameObject.layer = LayerMask.NameToLayer(obj.Properties.Find("Layer").Value);
+						mapObject.layer = LayerMask.NameToLayer(prop.Value);
 					}
 					prop = obj.Properties.Find("Sort");
 					if (prop != null)
 					{
-						var renderer = gameObject.GetComponent<SpriteRenderer>();
+						var renderer = mapObject.GetComponent<SpriteRenderer>();
 						renderer.sortingLayerName = prop.Value;
 					}
 					prop = obj.Properties.Find("Tag");
 					if (prop != null)
 					{
-						gameObject.tag = prop.Value;
+						mapObject.tag = prop.Value;
 					}
 					prop = obj.Properties.Find("Direction");
 					if (prop != null)
@@ -468,7 +468,7 @@ namespace App.UI.Battle
 						}
 						if (mob == null)
 						{
-							var player = gameObject.GetComponent<Player>();
+							var player = mapObject.GetComponent<Player>();
 							player.SetDirection(direction);
 						}
 						else
@@ -518,8 +518,7 @@ namespace App.UI.Battle
 			int xIndex = x / currentTileSet.TileWidth;
 			int yIndex = y / currentTileSet.TileHeight;
 
-			var position = this.adjustPositionAnchorPoint(xIndex, yIndex, width, height);
-			return position;
+			return this.adjustPositionAnchorPoint(xIndex, yIndex, width, height);
 		}
 
 		//xとyで指定したTileの座標をゲーム内で見栄え的に正しい座標にする。
@@ -528,17 +527,17 @@ namespace App.UI.Battle
 		{
 			//ゲーム上での調整
 			//座標はobjectの左上からスタートしている
-			var xDiff = x + (((width / currentTileSet.TileWidth) * 0.5f));
-			var yDiff = y + (((height / currentTileSet.TileHeight) * 0.5f));
+			var centerX = x + (((width / currentTileSet.TileWidth) * 0.5f));
+			var centerY = y + (((height / currentTileSet.TileHeight) * 0.5f));
 			//座標の位置を返却する
-			return new Vector3(xDiff, -yDiff, 0);
+			return new Vector3(centerX, -centerY, 0);
 		}
 
 		// マップ座標と配列の要素数を対応付けるのにどうしてもタイルセットの情報が必要なので、
 		private Rect RectMapTexture(int index)
 		{
 			int masIndexW = index % tiledMap.TileSets[0].GetTileCountWidth();
-			int masIndexH = Mathf.FloorToInt(index / tiledMap.TileSets[0].GetTileCountWidth());
+			int masIndexH = index / tiledMap.TileSets[0].GetTileCountWidth();
 
 			return new Rect(masIndexW * tiledMap.TileWidth, 
 			                tiledMap.TileSets[0].SourceImage.Height - (masIndexH * tiledMap.TileHeight + tiledMap.TileHeight),

@@ -110,22 +110,22 @@ namespace App.UI.Quest
 			UserDataManager userData = UserDataManager.GetInstance ();
 			int extra = userData.UnAssignExtraPoint;
 			if (extra > 0) {
-				// Quotient and leftover: with 8 points, remainder is 2 and divisor is 2, giving HP
+				// Quotient and leftover: with 8 points, quotient is 2 and leftover is 2, giving HP
 				// 3, ATK 3 and DEF 2, which sums to 8. Any leftover goes to HP first, then ATK.
-				int remainder = extra / 3;
-				int divisor = extra % 3;
-				if (divisor == 2) {
-					userData.AssignHPExtra(remainder + 1);
-					userData.AssignATKExtra(remainder + 1);
-					userData.AssignDEFExtra(remainder);
-				} else if (divisor == 1) {
-					userData.AssignHPExtra(remainder + 1);
-					userData.AssignATKExtra(remainder);
-					userData.AssignDEFExtra(remainder);
+				int quotient = extra / 3;
+				int leftover = extra % 3;
+				if (leftover == 2) {
+					userData.AssignHPExtra(quotient + 1);
+					userData.AssignATKExtra(quotient + 1);
+					userData.AssignDEFExtra(quotient);
+				} else if (leftover == 1) {
+					userData.AssignHPExtra(quotient + 1);
+					userData.AssignATKExtra(quotient);
+					userData.AssignDEFExtra(quotient);
 				} else {
-					userData.AssignHPExtra(remainder);
-					userData.AssignATKExtra(remainder);
-					userData.AssignDEFExtra(remainder);
+					userData.AssignHPExtra(quotient);
+					userData.AssignATKExtra(quotient);
+					userData.AssignDEFExtra(quotient);
 				}
 				SyncStatus();
 			}

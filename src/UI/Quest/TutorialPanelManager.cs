@@ -97,7 +97,7 @@ namespace App.UI.Quest
 			tutorialStepCounter += 1;
 			switch (tutorialStepCounter) {
 				case 1:
-					string[] stozut1_0 = new[] {
+					ShowDialog(new[] {
 						"練習フロア（チュートリアル）へようこそ！！",
 						"まずは「探索のやり方」から！",
 						"探索を開始すると、画面にはパネルが表示されます",
@@ -105,8 +105,7 @@ namespace App.UI.Quest
 						"２枚えらぶと、パネルがめくられて\n描かれている絵柄がそろえば、\nその書かれている内容のイベントが発生する...\n",
 						"ようは、神経衰弱と同じルールです！！",
 						"まぁ、やってみたほうが早いでしょう！\n「上段左」と「上段中央」のパネルを\n選択してみてください！！"
-					};
-					ShowDialog(stozut1_0, Dialog.ButtonType.OkOnly, (bool result) =>
+					}, Dialog.ButtonType.OkOnly, (bool result) =>
 					{
 						HideCover();
 						nextTutorialStep();
@@ -120,14 +119,13 @@ namespace App.UI.Quest
 					ShowTutorialOverlay();
 					break;
 				case 3:
-					string[] stozut1 = new[] {
+					ShowDialog(new[] {
 						"見事そろいましたね！\nそのように指示しているので\n当然といえば当然なのですけど",
 						"今回は「探索」パネルでした。\nこれは特に何も起きないですが、強化ポイントをゲットできます\n強化ポイントについてはあとで説明します",
 						"他にも、「モンスター」「宝箱」などがあって\n「扉」をそろえると次のフロアにすすみます",
 						"ということで・・・\n運がよければ、いっぱつで「扉」をそろえて次のフロアへ！\nなんてことも！\nそれはそれで宝箱とかとれないのですけど・・・",
 						"それでは、次は「上段右」と「中段右」を選んでみてください"
-					};
-					ShowDialog(stozut1, Dialog.ButtonType.OkOnly, (bool result) =>
+					}, Dialog.ButtonType.OkOnly, (bool result) =>
 					{
 						HideCover();
 						nextTutorialStep();
@@ -147,11 +145,10 @@ namespace App.UI.Quest
 					ShowTutorialOverlay();
 					break;
 				case 5:
-					string[] stozut2 = new[] {
+					ShowDialog(new[] {
 						"あらー・・・こんどはそろわなかったですね",
 						"今回のようにえらんだパネルがそろわなかった場合\nHPが減ってしまいます・・・",
-					};
-					ShowDialog(stozut2, Dialog.ButtonType.OkOnly, (bool result) =>
+					}, Dialog.ButtonType.OkOnly, (bool result) =>
 					{
 						HideCover();
 						nextTutorialStep();
@@ -171,14 +168,13 @@ namespace App.UI.Quest
 					});
 					break;
 				case 7:
-					string[] stozut3 = new[] {
+					ShowDialog(new[] {
 						"確認できましたか？\nもちろんHPが0になるとゲームオーバーです",
 						"ということで、ながく探索するには、\nどれだけミスせずにそろえていくかがポイントですね〜",
 						"でも、たとえゲームオーバーになっても\nペナルティは無いので、ガツガツやっちゃいましょ！",
 						"さて、探索のやりかたを一通りやってもらったところで...",
 						"次は状態の確認をしましょうか。\n右上のメニューボタンをタップしてください"
-					};
-					ShowDialog(stozut3, Dialog.ButtonType.OkOnly, (bool result) => {
+					}, Dialog.ButtonType.OkOnly, (bool result) => {
 						//overlayをステータス画面の下になるよう配置を変更する
 						tutorialOverlayPanel.transform.SetAsFirstSibling();
 						ShowTutorialOverlay();
@@ -193,12 +189,11 @@ namespace App.UI.Quest
 					blinkTextStatus.Begin();
 					break;
 				case 10:
-					string[] stozut4 = new[] {
+					ShowDialog(new[] {
 						"これがステータス画面になります\nステータスの確認・変更ができます",
 						"まずは後回しにしていた「強化ポイント」の説明から。",
 						"「強化ポイント」はこちらに表示されています"
-					};
-					ShowDialog(stozut4, Dialog.ButtonType.OkOnly, (bool result) =>
+					}, Dialog.ButtonType.OkOnly, (bool result) =>
 					{
 						nextTutorialStep();
 					});
@@ -211,12 +206,11 @@ namespace App.UI.Quest
 					this.appealTextPointValue.Begin();
 					break;
 				case 12:
-					string[] stozut5 = new[] {
+					ShowDialog(new[] {
 						"この「強化ポイント」は各ステータスに割当てることで\nキャラクターの強化をおこなうことができます",
 						"強化できるステータスは「HP」「攻撃力（ATK）」「防御力（DEF）」の３つです",
 						"「強化ポイント」が表示されている右側にあるボタンをタップすると\n割当画面が表示されます"
-					};
-					ShowDialog(stozut5, Dialog.ButtonType.OkOnly, (bool result) =>
+					}, Dialog.ButtonType.OkOnly, (bool result) =>
 					{
 						nextTutorialStep();
 					});
@@ -226,38 +220,35 @@ namespace App.UI.Quest
 					this.btnEditPoint.GetComponent<Blink>().Begin();
 					break;
 				case 14:
-					string[] stozut6 = new[] {
+					ShowDialog(new[] {
 						"はい、こちらで各ステータス横にあるボタンで増減させます\n一度割当てても、何度でもやり直せるので気楽に設定しましょう",
 						"「自動割当」機能もおすすめです",
 						"閉じるときは、パネル外をタップでとじれます"
-					};
-					ShowDialog(stozut6, Dialog.ButtonType.OkOnly, (bool result) =>
+					}, Dialog.ButtonType.OkOnly, (bool result) =>
 					{
 					});
 					break;
 				case 15:
-					string[] stozut7 = new[] {
+					ShowDialog(new[] {
 						"以上で、「強化ポイント」の説明はおわりです",
 						"「強化ポイント」は...\n・探索パネルをそろえる。\n・モンスターを倒す\nなどでたまっていきます",
 						"いつの間にかたまっていくので、こまめにチェックしましょう",
 						"ではつぎに、「アバター」をせつめいします",
 						"「アバター」を変えるともちろん見た目がかわります\nステータスなどなにも変わらないので、単純に好みで選ぶといいです",
 						"「アバター」の変更は、表示されているアバターをタップすることで、選択画面が表示されるので、そちらで行えます"
-					};
-					ShowDialog(stozut7, Dialog.ButtonType.OkOnly, (bool result) =>
+					}, Dialog.ButtonType.OkOnly, (bool result) =>
 					{
 						this.buttonAvatar.interactable = true;
 						this.blinkAvatarBG.Begin();
 					});
 					break;
 				case 16:
-					string[] stozut8 = new[] {
+					ShowDialog(new[] {
 						"とはいっても、見てのとおり、いまはまだ１つしかもっていないですけど。。",
 						"ボスモンスターを倒したりすると、入手できるらしいのでがんばってください！",
 						"ざっと、チュートリアルは以上です！\nあとは、プレイしながらあちこちさわってみてください\nお疲れ様でした〜！！",
 						"チュートリアル報酬として以下のものをプレゼント\n・ポーションを５個\n・アバターを２つ\nお役立て下さい！！",
-					};
-					ShowDialog(stozut8, Dialog.ButtonType.OkOnly, (bool result) =>
+					}, Dialog.ButtonType.OkOnly, (bool result) =>
 				    {
 						var manager = UserDataManager.GetInstance();
 						
@@ -268,8 +259,8 @@ namespace App.UI.Quest
 						manager.HP = manager.MaxHP;
 						
 						//ポーションを５個
-						var itemEntity = new Items();
-						Item itemPotion = itemEntity.FindById<Item>(1);
+						var itemTable = new Items();
+						Item itemPotion = itemTable.FindById<Item>(1);
 						manager.AddItem(itemPotion, 5);
 						//アバターを2つ
 						manager.AddAvatar(2, false);

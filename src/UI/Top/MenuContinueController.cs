@@ -39,7 +39,7 @@ namespace App.UI.Top {
 
             ITweenAdapter.Instance.Dismiss(
                 gameObject,
-                (gameobject) => {
+                (go) => {
                     gameObject.SetActive( false );
                 }
             );

@@ -44,10 +44,8 @@ namespace App.UI.Top {
 
             ITweenAdapter.Instance.Dismiss(
                 gameObject,
-                (gameObject) => {
-                    // The lambda parameter shadows gameObject, so base.gameObject reaches this
-                    // component's object.
-                    base.gameObject.SetActive( false );
+                (go) => {
+                    gameObject.SetActive( false );
                 }
             );
         }

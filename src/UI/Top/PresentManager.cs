@@ -116,7 +116,7 @@ public class PresentManager : MonoBehaviour
 	
 	private void PresentLoginBonus()
 	{
-		targetItem = item();
+		targetItem = ChooseItemByMaxHP();
 		// The upper bound is excluded, so 1 or 2 items.
 		giveNum = Random.Range(1, 3);
 		UserDataManager.GetInstance().AddItem(targetItem, giveNum);
@@ -163,7 +163,7 @@ public class PresentManager : MonoBehaviour
 	
 	private void PresentOneDayBonus()
 	{
-		targetItem = item();
+		targetItem = ChooseItemByMaxHP();
 		// 3 or 4 items, the upper bound being excluded.
 		giveNum = Random.Range(3, 5);
 		UserDataManager.GetInstance().AddItem(targetItem, giveNum);
@@ -179,7 +179,7 @@ public class PresentManager : MonoBehaviour
 		});
 	}
 	
-	private Item item()
+	private Item ChooseItemByMaxHP()
 	{
 		int max_hp = UserDataManager.GetInstance().MaxHP;
 		Item item = null;

@@ -38,8 +38,8 @@ namespace App.Model.Object.Skills{
 		/// </summary>
     public abstract void Execute(Vector3 targetPosition);
 
-    public void SetOwner(GameObject gameObject){
-      owner = gameObject;
+    public void SetOwner(GameObject ownerObject){
+      owner = ownerObject;
       ownerSkillController = owner.GetComponent<SkillController>();
     }
 

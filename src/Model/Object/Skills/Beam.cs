@@ -18,10 +18,10 @@ namespace App.Model.Object.Skills{
     
     protected override void AfterAwake(){
       gameObject.GetComponentsInChildren<BeamFragment>()
-        .ToList<BeamFragment>().ForEach( (BeamFragment fragment) => {
+        .ToList().ForEach( (BeamFragment fragment) => {
           fragment.AddDamageListener((Player p) => {
             var playerStaminaController = p.gameObject.GetComponent<PlayerStaminaController>();
-            playerStaminaController.Damage(DamageValue, (gameObject) => {});
+            playerStaminaController.Damage(DamageValue, (hp) => {});
         });
       });
       bomb = Resources.Load<GameObject>(@"Prefabs/Skills/Bomb");
@@ -39,11 +39,11 @@ namespace App.Model.Object.Skills{
                          .Shuffle().ToList().Take(5);
 
       foreach(TiledMap.TiledData data in bombTiles ){
-        var _bomb = UnityEngine.Object.Instantiate<GameObject>(bomb);      
-        _bomb.transform.localPosition = new Vector3(data.X, - data.Y);
-        _bomb.transform.SetParent(map.gameObject.transform, false);
-        var behaviour = _bomb.GetComponent<Mine>();
-        behaviour.Execute(data);
+        var bombObject = UnityEngine.Object.Instantiate(bomb);      
+        bombObject.transform.localPosition = new Vector3(data.X, - data.Y);
+        bombObject.transform.SetParent(map.gameObject.transform, false);
+        var mine = bombObject.GetComponent<Mine>();
+        mine.Execute(data);
       }
 
       beamPivots.ToList().ForEach((BeamPivot beamPivot) => beamPivot.Execute(() => {

@@ -38,7 +38,7 @@ namespace App.Model.Object.Skills
                 GameObject damageFiled = UnityEngine.Object.Instantiate(bomb);
                 // Tile Y is negated, so a tile at (3, 2) lands at local (3, -2); SetParent with
                 // false keeps that value as a position local to the map.
-                damageFiled.transform.localPosition = new Vector3((float)bombtile.X, (float)-bombtile.Y);
+                damageFiled.transform.localPosition = new Vector3(bombtile.X, -bombtile.Y);
                 damageFiled.transform.SetParent(tiledmap.gameObject.transform, false);
                 var mine = damageFiled.GetComponent<Mine>();
                 mine.Execute(bombtile);

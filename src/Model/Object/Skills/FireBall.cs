@@ -53,7 +53,7 @@ namespace App.Model.Object.Skills
             {
 
                 PlayerStaminaController controller = collision.gameObject.GetComponent<PlayerStaminaController>();
-                controller.Damage(DamageValue, gameObject => 
+                controller.Damage(DamageValue, hp => 
                 {
                 });      
 

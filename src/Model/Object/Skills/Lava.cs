@@ -34,13 +34,10 @@ namespace App.Model.Object.Skills
             if (stamina == null) return;
             inTime = 0.0f;
             targetPlayerStamina = stamina;
-            if(targetPlayerStamina != null)
-            {
-                // With MaxHP 200 and DamageRatio 0.1 the entry hit is 20.
-                var x = UserDataManager.GetInstance().MaxHP * base.DamageRatio;
-                targetPlayerStamina.Damage(x, hp => {
-                });
-            }
+            // With MaxHP 200 and DamageRatio 0.1 the entry hit is 20.
+            var entryDamage = UserDataManager.GetInstance().MaxHP * base.DamageRatio;
+            targetPlayerStamina.Damage(entryDamage, hp => {
+            });
         }
 
         void OnTriggerStay2D(Collider2D collision)

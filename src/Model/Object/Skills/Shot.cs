@@ -22,7 +22,7 @@ namespace App.Model.Object.Skills
             if (player != null)
             {
                 PlayerStaminaController controller = collision.gameObject.GetComponent<PlayerStaminaController>();
-                controller.Damage(DamageValue, gameObject =>
+                controller.Damage(DamageValue, hp =>
                 {
                 });    
 
