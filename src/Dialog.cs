@@ -129,8 +129,7 @@ public class Dialog : MonoBehaviour
     isShown = true;
     if (this.lines != null && this.lines.Length > 1) DisplayNextButton();
     // ダイアログのアニメーション
-    var adapter = App.UI.ITweenAdapter.Instance;
-    adapter.SlideInVertical(gameObject);
+    App.UI.ITweenAdapter.Instance.SlideInVertical(gameObject);
   }
   /// <summary>
   /// ダイアログを非表示にする

@@ -19,8 +19,7 @@ namespace App.Model
             // smaller than a plain Unix timestamp.
             DateTime unixEpoch = new DateTime (1970, 1, 1, 8, 0, 0, DateTimeKind.Utc);
             var diff = targetDate - unixEpoch;
-            var ret = (long) diff.TotalSeconds;
-            return ret;
+            return (long) diff.TotalSeconds;
         }
         
         public static int GetHour ()
@@ -43,9 +42,7 @@ namespace App.Model
 
         public static string VersionString ()
         {
-            var ret = string.Empty;
-            ret = Application.version;
-            return ret;
+            return Application.version;
         }
     }
 }

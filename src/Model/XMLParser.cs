@@ -27,9 +27,7 @@ namespace App.Model
             var stringReader = new StringReader(xml.text);
             using (var reader = XmlReader.Create(stringReader, settings))
             {
-                var obj = serializer.Deserialize(reader);
-                T ret = (T)obj;
-                return ret;
+                return (T)serializer.Deserialize(reader);
             }
         }
     }

@@ -22,7 +22,7 @@ namespace App.Model.Data
 		{
 			// Only log type 1 gives an object, so callers must handle null for any other type.
 			switch (userStat.LogType) {
-				case 1:
+				case UserStat.Type.Panel:
 					return new PanelStat (userStat);
 				default:
 					break;

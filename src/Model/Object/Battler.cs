@@ -125,8 +125,7 @@ namespace App.Model.Object{
 
       SEManager.Instance.Play(Sound.SE.Contact);
       {
-        var walking = player.Walking;
-        int walkingRatio = walking ? 1 : 2;
+        int walkingRatio = player.Walking ? 1 : 2;
         float damage = Mathf.Max(target.ATK * walkingRatio - userDataManager.DefTotal, 1.0f);
         playerStaminaController.Damage(damage / defenseRatio, (val) => {});
         if( playerStaminaController.IsDeth ){

@@ -131,7 +131,7 @@ namespace App.Model.Object{
     void OnCollisionEnter2D(Collision2D collision){
 			if( "Player" == collision.gameObject.tag){
 				var contact = collision.contacts[0];
-				collision.gameObject.GetComponent<Rigidbody2D>().AddForce((Vector2)contact.normal * 100);
+				collision.gameObject.GetComponent<Rigidbody2D>().AddForce(contact.normal * 100);
         ExecuteEvents.Execute<ISkillHandler>(gameObject, null, (target, y) => target.OnTriggerContact(collision.gameObject.GetComponent<Player>()));
 			}
     }
@@ -213,8 +213,7 @@ namespace App.Model.Object{
       if( IsLastBoss ){
         NotificationCenter.GetInstance().SendNotification(new Notification(Notification.Keys.LastBossDeth, gameObject, null));
       }else{
-        Notification notice = new Notification(Notification.Keys.EnemyDeth, gameObject, targetMonster.DropPoint);
-        NotificationCenter.GetInstance().SendNotification(notice);
+        NotificationCenter.GetInstance().SendNotification(new Notification(Notification.Keys.EnemyDeth, gameObject, targetMonster.DropPoint));
       }
 		}
 
@@ -250,7 +249,7 @@ namespace App.Model.Object{
       //オーラを有効にする
       shownEffectPreSkill = Instantiate(EffectPreSkill,
                                                gameObject.transform.position,
-                                               gameObject.transform.rotation) as GameObject;
+                                               gameObject.transform.rotation);
 
       shownEffectPreSkill.transform.SetParent(gameObject.transform);
 

@@ -154,7 +154,7 @@ namespace App.Model.Object{
         //スキルを発射する為に、プレハブをインスタンス化する
         currentSkillObject = Instantiate(Skill,
                                          gameObject.transform.position,
-                                         gameObject.transform.rotation) as GameObject;
+                                         gameObject.transform.rotation);
         
         //オブジェクトにオーナーを登録する
         AbstractSkill abstractSkill = currentSkillObject.GetComponent<AbstractSkill>();

@@ -40,18 +40,15 @@ namespace App.UI.GameOver
         break;
       case RecordTyp.Panel:
         // 開けたパネル
-        var panelNum = pData.CountOpenedPanel;
-        text = panelNum.ToString();
+        text = pData.CountOpenedPanel.ToString();
         break;
       case RecordTyp.Monster:
         // 倒したモンスター
-        var monsterNum = pData.CountKillMonster;
-        text = monsterNum.ToString();
+        text = pData.CountKillMonster.ToString();
         break;
       case RecordTyp.Treasure:
         // 手に入れた宝物
-        var tresureNum = pData.CountGainEquipAndItem;
-        text = tresureNum.ToString();
+        text = pData.CountGainEquipAndItem.ToString();
         break;
       case RecordTyp.Avatar:
         // 仲間にしたアバター

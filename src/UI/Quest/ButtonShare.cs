@@ -67,7 +67,7 @@ namespace App.UI.Quest
 
 #if UNITY_IOS
       // iOSでプラグインから呼んでも保存できなかったため，
-      // あえて RuntimeDllImport を利用してネイティブメソッドを呼び出す
+      // あえて DllImport を利用してネイティブメソッドを呼び出す
       saveByteData("shot.png", screenshot, screenshot.Length, gameObject.name, "done");
 #elif UNITY_ANDROID
       using (AndroidJavaClass plugin = new AndroidJavaClass("xyz.landarex.StorageManager")) {

@@ -57,8 +57,7 @@ namespace App.UI.Quest {
             
             ITweenAdapter.Instance.Dismiss(this.gameObject, sender=>{
                 if(withCover) {
-                    Notification notification = new Notification(Notification.Keys.HideScreenCover, sender);
-                    NotificationCenter.GetInstance().SendNotification(notification);
+                    NotificationCenter.GetInstance().SendNotification(new Notification(Notification.Keys.HideScreenCover, sender));
                 }
                 this.gameObject.SetActive(false);
             });

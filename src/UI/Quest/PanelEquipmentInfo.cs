@@ -47,7 +47,7 @@ namespace App.UI.Quest {
 		}
 
 		/// <summary>
-		/// !!CMD!-- 武器情報の表示
+		/// 武器情報の表示
 		/// </summary>
 		private void ShowWeapon () {
 			UserDataManager userData = UserDataManager.GetInstance();
@@ -65,7 +65,7 @@ namespace App.UI.Quest {
 		}
 
 		/// <summary>
-		/// !!CMD!-- 武器ボーナスの表示
+		/// 武器ボーナスの表示
 		/// </summary>
 		private void ShowATKExtra () {
 			UserDataManager userData = UserDataManager.GetInstance();
@@ -80,7 +80,7 @@ namespace App.UI.Quest {
 		}
 
 		/// <summary>
-		/// !!CMD!-- 防具情報の表示
+		/// 防具情報の表示
 		/// </summary>
 		private void ShowProtector () {
 			UserDataManager userData = UserDataManager.GetInstance();
@@ -98,7 +98,7 @@ namespace App.UI.Quest {
 		}
 
 		/// <summary>
-		/// !!CMD!-- 防具ボーナスの表示
+		/// 防具ボーナスの表示
 		/// </summary>
 		private void ShowDEFExtra () {
 			UserDataManager userData = UserDataManager.GetInstance();

@@ -7,8 +7,7 @@ namespace App.Model.Database.Tables{
         }
 
         public bool ExistsByUser(){
-            var user = Find();
-            return (user != null);
+            return Find() != null;
         }
 
         public User Find(){

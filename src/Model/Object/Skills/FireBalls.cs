@@ -16,7 +16,7 @@ namespace App.Model.Object.Skills
             FireBall[] fireballs = new FireBall[8];
             for (int i = 0; i < 8; ++i)
             {
-                fireballs[i] = GameObject.Instantiate(Original, this.gameObject.transform.position, this.gameObject.transform.rotation) as FireBall;
+                fireballs[i] = GameObject.Instantiate(Original, this.gameObject.transform.position, this.gameObject.transform.rotation);
                 fireballs[i].moveDirection = (FireBall.Direction)i;
                 fireballs[i].DamageValue = DamageValue;
                 fireballs[i].Execute();
