@@ -52,7 +52,6 @@ namespace App.UI.Quest
 
     public IEnumerator TakeScreenShot()
     {
-      var scaler = this.ownerCanvas.GetComponent<CanvasScaler>();
       var width = Mathf.CeilToInt(this.targetRectTransform.rect.width * this.ownerCanvas.scaleFactor);
       var height = Mathf.CeilToInt(this.targetRectTransform.rect.height * this.ownerCanvas.scaleFactor);
       var x = Mathf.CeilToInt((Screen.width - width) / 2);

@@ -546,7 +546,6 @@ private IEnumerator FinSelection(bool isMatch, System.Action afterFin)
 		}
 	}
 
-	var lastObj = selectedPanels.Last();
 	if (isMatch)
 	{
 		selectedPanels.ForEach((obj) => {

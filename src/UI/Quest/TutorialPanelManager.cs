@@ -708,7 +708,6 @@ namespace App.UI.Quest
                 }
             }
 
-            var lastObj = selectedPanels.Last();
             //そろった場合はパネルを非表示にする
             if (isMatch == true)
             {

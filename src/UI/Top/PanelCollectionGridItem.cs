@@ -60,7 +60,6 @@ public class PanelCollectionGridItem : MonoBehaviour
 	{
 		Icon.sprite = monster.Icon();
 		Icon.color = Color.white;
-		LabelName.text = monster.Name;
 		LabelName.text = string.Format("{0}\n{1}", monster.Name, monster.IsBoss ? "Boss" : "Normal");
 	}
 	
